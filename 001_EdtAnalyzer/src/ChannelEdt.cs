@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using EegAnalyzers;
 using FenreLin.BData;
 using System;
 

@@ -6,7 +6,6 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-using BDataLib;
 using EegAnalyzersB;
 using EegAnalyzersB.Interfaces;
 using EegControls;

@@ -3,7 +3,6 @@ namespace EdtAnalyzer
     using System;
     using System.Collections.Generic;
     using FenreLin.BData;
-    using FenreLin.EegControls;
 
     /// <summary>
     /// The analyzer's input filter.

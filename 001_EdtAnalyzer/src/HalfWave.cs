@@ -73,10 +73,10 @@ namespace EdtAnalyzer
 			m_startScan = startScan;
 			m_startValue = startValue;
 			m_endScan = endScan; m_endValue = endValue;
-			// Equal start and end values give Orientation.Unspecified. This constructor leaves the
+			// Equal start and end values give Orientation.Undefined. This constructor leaves the
 			// end peak undefined.
 			m_orientation = m_endValue > m_startValue ? Orientation.Up :
-				(m_endValue < m_startValue ? Orientation.Down : Orientation.Unspecified);
+				(m_endValue < m_startValue ? Orientation.Down : Orientation.Undefined);
 		}
 		/// <summary>
 		/// 
@@ -92,7 +92,7 @@ namespace EdtAnalyzer
 			// Completing the half-wave re-derives its orientation from the new end value,
 			// overriding the orientation given at construction.
 			m_orientation = m_endValue > m_startValue ? Orientation.Up :
-				(m_endValue < m_startValue ? Orientation.Down : Orientation.Unspecified);
+				(m_endValue < m_startValue ? Orientation.Down : Orientation.Undefined);
 		}
 		#region UNDEFINED_SCAN
 		/// <summary>

@@ -77,7 +77,7 @@ namespace FftAnalyzerB
 
 			if (OnGetExamPatientInfo != null)
 			{
-				OnGetExamPatientInfo(ref examPatientInfoXmlString); 
+				OnGetExamPatientInfo(out examPatientInfoXmlString); 
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace FftAnalyzerB
 
 			if (OnGetPatientInfo != null)
 			{
-				OnGetPatientInfo(ref patientInfoXmlString); 
+				OnGetPatientInfo(out patientInfoXmlString); 
 			}
 		}
 
@@ -203,7 +203,7 @@ namespace FftAnalyzerB
 
 			if (OnGetNextEegEvent != null)
 			{
-				OnGetNextEegEvent(ref eventStringXml); 
+				OnGetNextEegEvent(out eventStringXml); 
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace FftAnalyzerB
 			selectionScansStr = "";
 			if (OnGetSelectionScans != null)
 			{
-				OnGetSelectionScans(ref selectionScansStr);
+				OnGetSelectionScans(out selectionScansStr);
 			}
 		}
 

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Windows.Forms;
 using FenreLin.BData;
-using FenreLin.BData.Graphics;
 using System.Xml.Serialization;
 
 namespace PulseGenPluginB
@@ -101,7 +100,7 @@ namespace PulseGenPluginB
 			if(m_PulseGenerator == null || m_PulseGenerator.State == null)return false;
 			// A running train is stopped first, so every event restarts generation from the
 			// beginning.
-			if(m_PulseGenerator.State.State == StimulationState.On) 
+			if(m_PulseGenerator.State.State == GenerationState.Generating) 
 			{
 				m_PulseGenerator.StopGeneration();
 			}
@@ -111,7 +110,7 @@ namespace PulseGenPluginB
 		public override void Terminate() 
 		{
 			if(m_PulseGenerator == null || m_PulseGenerator.State == null)return;
-			if(m_PulseGenerator.State.State == StimulationState.On) 
+			if(m_PulseGenerator.State.State == GenerationState.Generating) 
 			{
 				m_PulseGenerator.StopGeneration();
 			}

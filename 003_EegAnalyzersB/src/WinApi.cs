@@ -1,0 +1,51 @@
+using System;
+using System.Diagnostics;
+using System.Media;
+using System.Runtime.InteropServices;
+
+namespace EegAnalyzersB
+{
+	/// <summary>
+	/// System services the analyzers use: a beep, a sound file, an external program.
+	/// </summary>
+	[ComVisible(false)]
+	public class WinApi
+	{
+		[Flags]
+		public enum PlaySoundFlags : uint
+		{
+			SND_SYNC = 0x0000,
+			SND_ASYNC = 0x0001,
+			SND_NODEFAULT = 0x0002,
+			SND_LOOP = 0x0008,
+			SND_FILENAME = 0x20000
+		}
+
+		public static bool Beep(uint frequency, uint durationMsec)
+		{
+			Console.Beep((int)frequency, (int)durationMsec);
+			return true;
+		}
+
+		/// <summary>
+		/// Plays a wave file; with SND_ASYNC it returns without waiting for the end.
+		/// </summary>
+		public static bool PlaySound(string fileName, IntPtr hmod, PlaySoundFlags flags)
+		{
+			SoundPlayer player = new SoundPlayer(fileName);
+			if ((flags & PlaySoundFlags.SND_ASYNC) != 0)
+				player.Play();
+			else
+				player.PlaySync();
+			return true;
+		}
+
+		public static Process StartProcess(string fileName, string arguments, bool waitForExit)
+		{
+			Process process = Process.Start(fileName, arguments);
+			if (waitForExit && process != null)
+				process.WaitForExit();
+			return process;
+		}
+	}
+}

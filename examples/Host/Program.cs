@@ -1,0 +1,10 @@
+namespace Host
+{
+	class Program
+	{
+		static int Main(string[] args)
+		{
+			return 0;
+		}
+	}
+}
