@@ -32,10 +32,10 @@ namespace Tests
 				float[] scan = new float[4];
 				for (int c = 0; c < 4; c++)
 				{
-					double v = 20 * Math.Sin(2 * Math.PI * 10 * s / 256.0 + c) + 3 * (random.NextDouble() - 0.5);
+					double v = 40 * Math.Sin(2 * Math.PI * 10 * s / 256.0 + c) + 3 * (random.NextDouble() - 0.5);
 					int t = s % 256 - 128;
 					if (s >= 20 * 256 && s < 40 * 256 && Math.Abs(t) < 8)
-						v += 150 * (1 - Math.Abs(t) / 8.0);
+						v += 250 * (1 - Math.Abs(t) / 8.0);
 					scan[c] = (float)v;
 				}
 				exam.Scans.Add(scan);
@@ -50,7 +50,19 @@ namespace Tests
 			ExamHost host = new ExamHost(analyzer, SpikeExam(60));
 			host.Log = new StringWriter();
 			Assert.Equal(1, BehindTrial.OpenEdt(analyzer, 0, 0));
+			foreach (FenreLin.BData.Reaction reaction in analyzer.EdtSettings.GetCurrentProfile().Reactions)
+				foreach (FenreLin.BData.Action action in reaction.Actions)
+					action.Selected = action.TypeName == "Event";
+			EdtAnalyzer.SeizureSettings seizure = analyzer.EdtSettings.GetCurrentProfile().m_seizures[0];
+			seizure.numberOfSpikeMatchesPerSec.on = true;
+			seizure.numberOfSpikeMatchesPerSec.From = 1;
+			seizure.saveResults = true;
+			seizure.resultsFolder = "/tmp/edtres";
+			typeof(EdtAnalyzer.EdtAnalyzer).GetMethod("UpdateExamComponent", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(analyzer, null);
 			analyzer.StartPlayClick();
+			EdtAnalyzer.EdtForm form = (EdtAnalyzer.EdtForm)typeof(EdtAnalyzer.EdtAnalyzer).GetField("m_edtForm", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(analyzer);
+			foreach (System.Windows.Forms.ListViewItem item in form.ListViewOutput.Items)
+				m_output.WriteLine(item.Text + " " + item.SubItems[1].Text);
 			m_output.WriteLine(host.Log.ToString());
 			analyzer.CloseAnalyzer();
 		}

@@ -489,6 +489,7 @@ namespace EdtAnalyzer
 						// in the text.
 						SpikeTrainEvent		spikeTrainEvent = new SpikeTrainEvent(rdrClock.GetDateTime(scan), "Doctor_Comment", null, source, "Spike train in channel: " + rdrChInfo.Name, "Green");
 
+						spikeTrainEvent.Tag			= m_EdtAnalyzer;						
 						// create event XML
 						try 
 						{
@@ -502,7 +503,6 @@ namespace EdtAnalyzer
 							MessageBox.Show(errMessage, source);
 						}
 	
-						spikeTrainEvent.Tag			= m_EdtAnalyzer;						
 						// IMPORTANT!! spike train event should be processed by profile here!
 						DataEvents.React(spikeTrainEvent, curProfile.Reactions, m_EdtAnalyzer.Node);
 						
@@ -531,8 +531,8 @@ namespace EdtAnalyzer
 											m_LastSeizureEventScan = firstSpikeInTheSpikeTrain.Scan;
 											string		seizureChInfoName = firstSpikeInTheSpikeTrain.Channel.Name;
 											SeizureOneChannel	seizureOneChannelEvent = new SeizureOneChannel(rdrClock.GetDateTime(m_LastSeizureEventScan), "Seizure", seizureChInfoName, source, seizureSettings.name + " in channel: " + seizureChInfoName, "Red");
-											seizureOneChannelEvent.text = seizureOneChannelEvent.CreateEventXml(m_SpikeTrain);
 											seizureOneChannelEvent.Tag			= m_EdtAnalyzer;											
+											seizureOneChannelEvent.text = seizureOneChannelEvent.CreateEventXml(m_SpikeTrain);
 											// Обрабатываем DataEvent по данным из конфиг-файла
 											DataEvents.React(seizureOneChannelEvent, curProfile.Reactions, m_EdtAnalyzer.Node);
 											// At most one seizure event per spike train; the first

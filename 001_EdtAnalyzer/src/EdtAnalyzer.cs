@@ -434,6 +434,9 @@ namespace EdtAnalyzer
 				case PlayModes.StepSelections:
 				default:
 					base.StopAnalyzer();
+					foreach (FenreLin.BData.Reaction reaction in this.EdtSettings.GetCurrentProfile().Reactions)
+						foreach (FenreLin.BData.Action action in reaction.Actions)
+							action.Terminate();
 					return 1;
 			}	
 		}

@@ -77,6 +77,7 @@ namespace EdtAnalyzer {
 				} else {
 					CurrentProfileIndex = m_profiles.IndexOf(p);
 				}
+				m_currentProfileName = value.m_name;
 			}
 		}
 

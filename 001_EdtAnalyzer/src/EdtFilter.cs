@@ -280,7 +280,7 @@ namespace EdtAnalyzer
                 for (int i = 0; i < m_nchanSrc; i++)
                 {
                     // take only selected channels
-                    if (m_DataSource.ChannelInfos[i].Selected || m_nchanOut == m_nchanSrc)
+                    if (m_DataSource.ChannelInfos[i].Selected || m_nchanIn == m_nchanSrc)
                     {
                         scanIn[chOut] = data[inScan * m_nchanSrc + i];
                         chOut++;
@@ -342,7 +342,7 @@ namespace EdtAnalyzer
                 for (int i = 0; i < m_nchanSrc; i++)
                 {
                     // take only selected channels
-                    if (m_DataSource.ChannelInfos[i].Selected || m_nchanOut == m_nchanSrc)
+                    if (m_DataSource.ChannelInfos[i].Selected || m_nchanIn == m_nchanSrc)
                     {
                         scanIn[chOut] = data[inScan * m_nchanSrc + i];
                         chOut++;
@@ -398,7 +398,7 @@ namespace EdtAnalyzer
                 float[] scanIn = new float[m_nchanIn];
                 for (int i = 0; i < m_nchanSrc; i++)
                 {
-                    if (m_DataSource.ChannelInfos[i].Selected || m_nchanOut == m_nchanSrc)
+                    if (m_DataSource.ChannelInfos[i].Selected || m_nchanIn == m_nchanSrc)
                     {
                         scanIn[chOut] = data[inScan * m_nchanSrc + i];
                         chOut++;
