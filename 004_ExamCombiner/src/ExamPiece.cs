@@ -215,11 +215,13 @@ namespace ExamCombiner
 
         /// <summary>
         /// Collects the file names belonging to one slice: files matching its name plus any
-        /// extension, the paired .bni for .eeg/.exe slices, and the exam's auxiliary files.
+        /// extension, the paired .bni for .eeg/.exe slices, and with the first slice the exam's
+        /// auxiliary files.
         /// </summary>
         private string[] GetAllSliceFiles(string sliceName)
         {
 			string[] sliceFiles = Directory.GetFiles(folder_path, sliceName + ".*");
+			Array.Sort(sliceFiles);
 			ArrayList fileNames = new ArrayList();
 			foreach(string sliceFile in sliceFiles)
 			{
@@ -235,7 +237,7 @@ namespace ExamCombiner
 					fileNames.Add(Path.GetFileName(bni_file));
                 }
 			}
-			fileNames.AddRange(aux_names);
+			if(sliceName == slice_names[0]) fileNames.AddRange(aux_names);
 			return (string[])fileNames.ToArray(typeof(string));
         }
 
