@@ -342,6 +342,7 @@ namespace ExamCombiner
         {
             progressBar.Visible = true;
             progressBar.Value = 0;
+            m_currentExamSliceNumber = 0;
             string rootFolderPath = CombineExamFolders();
             progressBar.Visible = false;
             string message = m_currentExamSliceNumber.ToString() + " exam slices combined successfully to the directory:\n" + rootFolderPath;
