@@ -407,6 +407,7 @@ namespace FftAnalyzerB
 			m_state = RunAnalyzerState.PLAY;
 
 			fft.FeedData(dataArray, nScans);
+			m_eegBuffer.AddData(dataArray, (int)nScans);
 			m_scansAnalyzed += nScans;
 
 			if (m_form.EegControl != null)
@@ -470,8 +471,8 @@ namespace FftAnalyzerB
 				{
 					Channel ch = m_examTechInfo.channels[i];
 					DataChannelInfo dci = new DataChannelInfo(ch.name, ch.sampleRate, "uV", ch.uvPerBit, typeof(float));
-					// A channel is selected only when its index appears in chChecked.
-					dci.Selected = Array.IndexOf(m_examTechInfo.chChecked, i) != -1;
+					// A channel is selected when its chChecked entry is true.
+					dci.Selected = m_examTechInfo.chChecked[i];
 					int index = eegDataInfo.GetChannelIndexByName(ch.name);
 					// The original sample rate is set only for channels that exist in the exam
 					// file's own data info.
@@ -563,10 +564,13 @@ namespace FftAnalyzerB
 		public FftSettings LoadSettings(string fileNameXml)
 		{
 			FftSettings settings = new FftSettings();
-			// With no file, defaults are returned as they are and SaveResultsFolder is not filled
-			// in.
+			// With no file, defaults are returned, with SaveResultsFolder set to the exam file's
+			// directory.
 			if (!File.Exists(fileNameXml))
+			{
+				settings.SaveResultsFolder = Path.GetDirectoryName(m_examTechInfo.fileName);
 				return settings;
+			}
 
 			StreamReader reader = new StreamReader(fileNameXml);
 
