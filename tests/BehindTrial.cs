@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Windows.Forms;
@@ -112,6 +113,38 @@ namespace Tests
 			il.Emit(OpCodes.Call, typeof(EegAnalyzer).GetMethod("OpenAnalyzer"));
 			il.Emit(OpCodes.Ret);
 			return (int)method.Invoke(null, new object[] {analyzer, hWnd, mode});
+		}
+	}
+
+	/// <summary>
+	/// Runs an action and answers each modal dialog it shows (an open one would hang the run);
+	/// returns the message box texts, which Mono's message box keeps in msgbox_text.
+	/// </summary>
+	public static class ModalDialogs
+	{
+		public static List<string> Answer(System.Action action, DialogResult answer)
+		{
+			List<string> messages = new List<string>();
+			using (Timer timer = new Timer())
+			{
+				timer.Interval = 100;
+				timer.Tick += delegate
+				{
+					foreach (Form open in Application.OpenForms)
+					{
+						if (open.Modal)
+						{
+							FieldInfo text = open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+							messages.Add(text == null ? open.Text : (string)text.GetValue(open));
+							open.DialogResult = answer;
+							return;
+						}
+					}
+				};
+				timer.Start();
+				action();
+			}
+			return messages;
 		}
 	}
 }
