@@ -82,31 +82,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Clicks Combine and closes each message box it shows (an open one would hang the run);
-		/// returns their texts, which Mono's message box keeps in msgbox_text.
+		/// Clicks Combine and closes each message box it shows; returns their texts.
 		/// </summary>
 		private static List<string> ClickCombine(ExamCombinerForm form)
 		{
-			List<string> messages = new List<string>();
-			using (Timer timer = new Timer())
-			{
-				timer.Interval = 100;
-				timer.Tick += delegate
-				{
-					foreach (Form open in Application.OpenForms)
-					{
-						if (open.Modal)
-						{
-							messages.Add((string)open.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open));
-							open.Close();
-							return;
-						}
-					}
-				};
-				timer.Start();
-				Call(form, "buttonCombine_Click", form, EventArgs.Empty);
-			}
-			return messages;
+			return ModalDialogs.Answer(delegate { Call(form, "buttonCombine_Click", form, EventArgs.Empty); }, DialogResult.Cancel);
 		}
 
 		[Fact]
