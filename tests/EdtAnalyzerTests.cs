@@ -320,5 +320,49 @@ namespace Tests
 			Assert.IsType<BeepAction>(spike.Actions.FindLast(a => a.Selected));
 			reopened.CloseAnalyzer();
 		}
+	
+		/// <summary>
+		/// Plays Beep and Sound (of the given file) on spikes and stops at the first; returns the
+		/// messages shown.
+		/// </summary>
+		private List<string> BeepAndSoundOnFirstSpike(string wave)
+		{
+			BehindTrial.OpenEdt(m_analyzer, 0, 0);
+			Select("Spike", "Beep", "Sound", "Stop");
+			foreach (Reaction reaction in Profile.Reactions)
+				foreach (FenreLin.BData.Action action in reaction.Actions)
+					if (action is SoundAction)
+						((SoundAction)action).Settings.SoundFileName = wave;
+			return ModalDialogs.Answer(m_analyzer.StartPlayClick, DialogResult.OK);
+		}
+
+		[Fact]
+		public void BeepAndSoundActionsPerformOnSpikes()
+		{
+			string wave = Path.Combine(Path.GetTempPath(), "edt-test.wav");
+			using (BinaryWriter writer = new BinaryWriter(File.Create(wave)))
+			{
+				writer.Write(System.Text.Encoding.ASCII.GetBytes("RIFF"));
+				writer.Write(36 + 1600);
+				writer.Write(System.Text.Encoding.ASCII.GetBytes("WAVEfmt "));
+				// 16-byte PCM format: mono, 8000 Hz, 16 bits; then the "data" chunk of 1600 bytes.
+				foreach (int word in new int[] {16, 0x10001, 8000, 16000, 0x100002, 0x61746164, 1600})
+					writer.Write(word);
+				writer.Write(new byte[1600]);
+			}
+
+			Assert.Empty(BeepAndSoundOnFirstSpike(wave));
+			Assert.InRange(m_host.Position, 21u * 256, 23u * 256);
+			File.Delete(wave);
+		}
+
+		[Fact]
+		public void MissingSoundFileIsReported()
+		{
+			List<string> messages = BeepAndSoundOnFirstSpike("/nonexistent/tada.wav");
+
+			Assert.Equal(4, messages.Count);
+			Assert.Contains("/nonexistent/tada.wav", messages[0]);
+		}
 	}
 }

@@ -28,11 +28,13 @@ namespace EegAnalyzersB
 		}
 
 		/// <summary>
-		/// Plays a wave file; with SND_ASYNC it returns without waiting for the end.
+		/// Plays a wave file; with SND_ASYNC it returns without waiting for the end. The file is
+		/// loaded first, so a missing or bad file fails here rather than on the playing thread.
 		/// </summary>
 		public static bool PlaySound(string fileName, IntPtr hmod, PlaySoundFlags flags)
 		{
 			SoundPlayer player = new SoundPlayer(fileName);
+			player.Load();
 			if ((flags & PlaySoundFlags.SND_ASYNC) != 0)
 				player.Play();
 			else
