@@ -128,7 +128,7 @@ namespace PulseGenPluginB
 			}
 			else 
 			{
-				d1 += (dLoopPerPercentError * dTweek);
+				d1 /= (1 + dTweek / 100);
 			}
 
 			// Truncation to long means a very small loop count can settle at zero, after which
