@@ -297,10 +297,6 @@ namespace PulseGenPluginB
 			}
 
 			CheckBatteryStatic(state);
-
-			// The timer is only dropped from the state here, not disposed, so the periodic
-			// callback keeps running.
-			state.BatteryTimerState.tmr = null;
 		}
 
 		private static void TrainTimerCallBack(
