@@ -128,7 +128,7 @@ namespace PulseGenPluginB
 			}
 			else 
 			{
-				d1 += (dLoopPerPercentError * dTweek);
+				d1 /= (1 + dTweek / 100);
 			}
 
 			// Truncation to long means a very small loop count can settle at zero, after which
@@ -297,10 +297,6 @@ namespace PulseGenPluginB
 			}
 
 			CheckBatteryStatic(state);
-
-			// The timer is only dropped from the state here, not disposed, so the periodic
-			// callback keeps running.
-			state.BatteryTimerState.tmr = null;
 		}
 
 		private static void TrainTimerCallBack(
