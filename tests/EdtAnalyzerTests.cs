@@ -364,5 +364,23 @@ namespace Tests
 			Assert.Equal(4, messages.Count);
 			Assert.Contains("/nonexistent/tada.wav", messages[0]);
 		}
+	
+		[Fact]
+		public void StimulationOnASpikeIsStoppedAndLoggedAtTheRunsEnd()
+		{
+			string log = Path.Combine(Path.GetTempPath(), "PulseGenerator.log");
+			BehindTrial.OpenEdt(m_analyzer, 0, 0);
+			Select("Spike", "Stimulation", "Stop");
+
+			m_analyzer.StartPlayClick();
+
+			// The train was stopped and the log closed: nothing is written after the run.
+			string text = File.ReadAllText(log);
+			System.Threading.Thread.Sleep(1500);
+			Assert.Equal(text, File.ReadAllText(log));
+			Assert.Contains("Pulse generation started", text);
+			Assert.Contains("Pulse generation stopped", text.Substring(text.Trim().LastIndexOf('\n') + 1));
+			File.Delete(log);
+		}
 	}
 }

@@ -269,7 +269,7 @@ namespace Tests
 				}
 				Thread.Sleep(10);
 			}
-			Assert.True(false, "train thread did not end");
+			Assert.Fail("train thread did not end");
 		}
 
 		/// <summary>
