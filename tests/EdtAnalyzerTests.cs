@@ -382,5 +382,21 @@ namespace Tests
 			Assert.Contains("Pulse generation stopped", text.Substring(text.Trim().LastIndexOf('\n') + 1));
 			File.Delete(log);
 		}
+	
+		[Fact]
+		public void LeftClickWhileRunningSendsAnEventAndRightClickDeletesIt()
+		{
+			BehindTrial.OpenEdt(m_analyzer, 0, 0);
+			EdtForm form = Private<EdtForm>("m_edtForm");
+			MethodInfo mouseUp = typeof(EdtForm).GetMethod("eventsPanel_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+
+			m_analyzer.StartAnalyzer();
+			mouseUp.Invoke(form, new object[] {form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0)});
+			m_analyzer.StopAnalyzer();
+
+			Assert.Equal("C3", Value(Events("Seizure")[0], "chName"));
+			mouseUp.Invoke(form, new object[] {form.GraphPanel, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0)});
+			Assert.Empty(m_host.Events);
+		}
 	}
 }
