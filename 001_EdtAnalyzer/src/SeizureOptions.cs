@@ -483,13 +483,13 @@ namespace EdtAnalyzer
 			// any numeric box stops the copy partway. Fields set before it keep their new values.
 			seizureSettings.intervalSec = Convert.ToUInt32(textBoxPeriod.Text);
             seizureSettings.numberOfSpikeMatchesPerSec.on = checkBoxNofSpikeMatches.Checked;
-            seizureSettings.numberOfSpikeMatchesPerSec.from = textBoxNofSpikeMatchesPerSec.Text;
+            seizureSettings.numberOfSpikeMatchesPerSec.From = Convert.ToDouble(textBoxNofSpikeMatchesPerSec.Text);
             // The panel asks only for a lower bound here; the upper bound is always written as
             // 999.
             seizureSettings.numberOfSpikeMatchesPerSec.To = 999;
             seizureSettings.matchingChannelsThresholdPct = Convert.ToUInt32(textBoxNofSpikeMatchesChannelsPct.Text);
 			seizureSettings.numberOfSpikes.on = NofSpikesCheckBox.Checked;
-			seizureSettings.numberOfSpikes.from = textBoxNofSpikes.Text;
+			seizureSettings.numberOfSpikes.From = Convert.ToDouble(textBoxNofSpikes.Text);
 			seizureSettings.numberOfSpikes.To = 999;
 			seizureSettings.interSpikeIntervalVariance.on = checkBoxVariance.Checked;
 			// "less" keeps only an upper bound with the lower fixed at 0; "greater" keeps only a
@@ -497,18 +497,18 @@ namespace EdtAnalyzer
 			if (comboBoxVariance.Text == "less")
 			{
 				seizureSettings.interSpikeIntervalVariance.From = 0;
-				seizureSettings.interSpikeIntervalVariance.to = textBoxVariancePercent.Text;
+				seizureSettings.interSpikeIntervalVariance.To = Convert.ToDouble(textBoxVariancePercent.Text);
 			}
 			else
 			{
-				seizureSettings.interSpikeIntervalVariance.from = textBoxVariancePercent.Text;
+				seizureSettings.interSpikeIntervalVariance.From = Convert.ToDouble(textBoxVariancePercent.Text);
 				seizureSettings.interSpikeIntervalVariance.To = 999;
 			}
 			seizureSettings.rithmicity.on = checkBoxRithmicity.Checked;
-			seizureSettings.rithmicity.to = textBoxRithmicity.Text;
+			seizureSettings.rithmicity.To = Convert.ToDouble(textBoxRithmicity.Text);
 			seizureSettings.rithmicity.From = 0;
 			seizureSettings.artefactRatio.on = checkBoxExcludeArtifacts.Checked;
-			seizureSettings.artefactRatio.from = textBoxArtifactRatio.Text;
+			seizureSettings.artefactRatio.From = Convert.ToDouble(textBoxArtifactRatio.Text);
 			seizureSettings.artefactRatio.To = 999;
 			seizureSettings.sleepSec = Convert.ToUInt32(textBoxSleep.Text);
             seizureSettings.saveResults = checkBoxSaveResults.Checked;

@@ -489,16 +489,16 @@ namespace EdtAnalyzer
 		{
 			spikeSettings.name = SpikeTypeLabel.Text;
 			spikeSettings.peakAmpBgRatio.on = this.PeakAmpCheckBox.Checked;
-			// Range bounds are copied as raw text, while loading reads the parsed From/To values,
-			// so text entered here is what the settings hold until parsed.
-			spikeSettings.peakAmpBgRatio.from = this.PeakAmpFrom.Text;
-			spikeSettings.peakAmpBgRatio.to = this.PeakAmpTo.Text;
+			// Range bounds are parsed into From/To, so each keeps the inclusiveness the fresh settings
+			// give it; the text setters would make a bound without ";incl" exclusive.
+			spikeSettings.peakAmpBgRatio.From = Convert.ToDouble(this.PeakAmpFrom.Text);
+			spikeSettings.peakAmpBgRatio.To = Convert.ToDouble(this.PeakAmpTo.Text);
 			spikeSettings.durationMsec.on = this.DurationCheckBox.Checked;
-			spikeSettings.durationMsec.from = this.DurationFrom.Text;
-			spikeSettings.durationMsec.to = this.DurationTo.Text;
+			spikeSettings.durationMsec.From = Convert.ToDouble(this.DurationFrom.Text);
+			spikeSettings.durationMsec.To = Convert.ToDouble(this.DurationTo.Text);
 			spikeSettings.riseTimeMsec.on = this.RiseTimeCheckBox.Checked;
-			spikeSettings.riseTimeMsec.from = this.RiseTimeFrom.Text;
-			spikeSettings.riseTimeMsec.to = this.RiseTimeTo.Text;
+			spikeSettings.riseTimeMsec.From = Convert.ToDouble(this.RiseTimeFrom.Text);
+			spikeSettings.riseTimeMsec.To = Convert.ToDouble(this.RiseTimeTo.Text);
 			spikeSettings.durationLinePercentOfAmp = Convert.ToDouble(this.DurationLevelComboBox.SelectedItem);
 			spikeSettings.fallLongerRise = this.FallBiggerRiseCheckBox.Checked;
 			spikeSettings.slowerCondition.on = this.SlowerAfterSpikeCheckBox.Checked;
