@@ -369,6 +369,8 @@ namespace Tests
 		public void StimulationOnASpikeIsStoppedAndLoggedAtTheRunsEnd()
 		{
 			string log = Path.Combine(Path.GetTempPath(), "PulseGenerator.log");
+			// One channel, so one spike starts one train before the run stops.
+			m_host.ChannelsChecked = new bool[] {true, false, false, false};
 			BehindTrial.OpenEdt(m_analyzer, 0, 0);
 			Select("Spike", "Stimulation", "Stop");
 

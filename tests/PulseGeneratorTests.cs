@@ -222,10 +222,25 @@ namespace Tests
 			}
 		}
 
+		/// <summary>
+		/// Runs a train and counts its packets: with stop, the train is stopped after waitMs;
+		/// without, it must end by itself (waited for up to waitMs, longer under load).
+		/// </summary>
 		private static int Packets(PulseGeneratorSettings settings, int waitMs, bool stop)
 		{
 			Start(settings);
 			Thread.Sleep(waitMs);
+			for (int i = 0; !stop && i < 300; i++)
+			{
+				lock (s_log)
+				{
+					if (s_log.Contains("Packet train finished"))
+					{
+						break;
+					}
+				}
+				Thread.Sleep(10);
+			}
 			lock (s_log)
 			{
 				Assert.Equal(!stop, s_log.Contains("Packet train finished"));

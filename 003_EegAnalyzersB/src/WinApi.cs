@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.Media;
 using System.Runtime.InteropServices;
+using System.Threading;
 
 namespace EegAnalyzersB
 {
@@ -36,7 +37,13 @@ namespace EegAnalyzersB
 			SoundPlayer player = new SoundPlayer(fileName);
 			player.Load();
 			if ((flags & PlaySoundFlags.SND_ASYNC) != 0)
-				player.Play();
+			{
+				// A thread of its own, not one of the pool's: with no sound device playing never
+				// ends, and the pool is kept for the pulse generator.
+				Thread thread = new Thread(player.PlaySync);
+				thread.IsBackground = true;
+				thread.Start();
+			}
 			else
 				player.PlaySync();
 			return true;
