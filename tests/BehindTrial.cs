@@ -81,7 +81,7 @@ namespace Tests
 			return BaseOpenAnalyzer(analyzer, hWnd, mode);
 		}
 
-		private static object Get(object o, string name)
+		internal static object Get(object o, string name)
 		{
 			return o.GetType().GetField(name, Private).GetValue(o);
 		}
@@ -94,9 +94,9 @@ namespace Tests
 			field.SetValue(o, value);
 		}
 
-		private static void Call(object o, string name)
+		internal static void Call(object o, string name, params object[] args)
 		{
-			o.GetType().GetMethod(name, Private).Invoke(o, null);
+			o.GetType().GetMethod(name, Private).Invoke(o, args);
 		}
 
 		/// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using EdtAnalyzer;
@@ -92,11 +91,6 @@ namespace Tests
 			return ev.SelectSingleNode("//" + element).InnerText;
 		}
 
-		private T Private<T>(string field)
-		{
-			return (T)typeof(EdtAnalyzer.EdtAnalyzer).GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(m_analyzer);
-		}
-
 		private EdtFilter Filter
 		{
 			get { return (EdtFilter)m_analyzer.ExamComponent.Analyzer.Filter; }
@@ -142,7 +136,7 @@ namespace Tests
 			Assert.Equal("5248", Value(seizure, "scan"));
 
 			// The head map table lists each electrode's spikes in the current train, and the speed.
-			EdtForm form = Private<EdtForm>("m_edtForm");
+			EdtForm form = (EdtForm)BehindTrial.Get(m_analyzer, "m_edtForm");
 			Assert.Equal(6, form.ListViewOutput.Items.Count);
 			Assert.Equal("Fp1", form.ListViewOutput.Items[0].Text);
 			Assert.Equal("Speed", form.ListViewOutput.Items[5].Text);
@@ -248,8 +242,8 @@ namespace Tests
 			seizure.saveResults = true;
 			seizure.resultsFolder = folder;
 			// Setup OK does this after the profile changed.
-			typeof(EdtAnalyzer.EdtAnalyzer).GetMethod("UpdateExamComponent", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_analyzer, null);
-			typeof(EdtAnalyzer.EdtAnalyzer).GetMethod("SetupDataGraph", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(m_analyzer, null);
+			BehindTrial.Call(m_analyzer, "UpdateExamComponent");
+			BehindTrial.Call(m_analyzer, "SetupDataGraph");
 
 			m_analyzer.StartPlayClick();
 			m_analyzer.CloseAnalyzer();
@@ -389,15 +383,14 @@ namespace Tests
 		public void LeftClickWhileRunningSendsAnEventAndRightClickDeletesIt()
 		{
 			BehindTrial.OpenEdt(m_analyzer, 0, 0);
-			EdtForm form = Private<EdtForm>("m_edtForm");
-			MethodInfo mouseUp = typeof(EdtForm).GetMethod("eventsPanel_MouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+			EdtForm form = (EdtForm)BehindTrial.Get(m_analyzer, "m_edtForm");
 
 			m_analyzer.StartAnalyzer();
-			mouseUp.Invoke(form, new object[] {form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0)});
+			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
 			m_analyzer.StopAnalyzer();
 
 			Assert.Equal("C3", Value(Events("Seizure")[0], "chName"));
-			mouseUp.Invoke(form, new object[] {form.GraphPanel, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0)});
+			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
 			Assert.Empty(m_host.Events);
 		}
 	}

@@ -65,7 +65,7 @@ namespace Tests
 
 		private static FftForm FormOf(FftAnalyzer analyzer)
 		{
-			return (FftForm)typeof(FftAnalyzer).GetField("m_form", Private).GetValue(analyzer);
+			return (FftForm)BehindTrial.Get(analyzer, "m_form");
 		}
 
 		private static CalcResult Result(FftAnalyzer analyzer)
@@ -272,7 +272,7 @@ namespace Tests
 		{
 			FftAnalyzer analyzer = new FftAnalyzer();
 			OpenOnExam(analyzer);
-			Control help = (Control)typeof(FftForm).GetField("textBoxHelp", Private).GetValue(FormOf(analyzer));
+			Control help = (Control)BehindTrial.Get(FormOf(analyzer), "textBoxHelp");
 			EegControl eeg = FormOf(analyzer).EegControl;
 			MethodInfo mouseUp = typeof(Control).GetMethod("OnMouseUp", Private);
 			mouseUp.Invoke(help, new object[] {new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)});
