@@ -351,6 +351,7 @@ namespace EegAnalyzersB
 			m_scansAnalyzed = 0;
 			m_speed = 0;
 			m_nextFeedScan = MAXSCAN;
+			m_currentScan = MAXSCAN;
 			if (m_eegBuffer != null)
 				m_eegBuffer.Reset();
 		}
