@@ -814,7 +814,7 @@ namespace EdtAnalyzer
 			sNode = new OptionsNode("Actions");
 			foreach (FenreLin.BData.Reaction re in edtProfile.Reactions)
 			{
-				actionOptions = new ActionOptions(re);
+				actionOptions = new ActionOptions(re.CreateCopy());
 				actionNode = new OptionsNode(actionOptions);
 				sNode.Nodes.Add(actionNode);
 			}
@@ -886,7 +886,7 @@ namespace EdtAnalyzer
 					sNode = gNode;
 					actionOptions = (ActionOptions) sNode.Tag;
 					actionOptions.ControlsToSettings();
-					edtProfile.Reactions.Add(actionOptions.Reaction);
+					edtProfile.Reactions.Add(actionOptions.Reaction.CreateCopy());
 				}
 			}
 
