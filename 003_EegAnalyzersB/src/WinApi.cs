@@ -24,7 +24,8 @@ namespace EegAnalyzersB
 
 		public static bool Beep(uint frequency, uint durationMsec)
 		{
-			Console.Beep((int)frequency, (int)durationMsec);
+			if (durationMsec > 0)
+				Console.Beep((int)frequency, (int)durationMsec);
 			return true;
 		}
 
