@@ -215,25 +215,31 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Plays the requested epochs (one second each) from the position, or over the first
-		/// selection in selections mode, then stops the analyzer.
+		/// Starts the analyzer, then plays the requested epochs (one second each) from the
+		/// position, or over the first selection in selections mode (nothing when there is none),
+		/// and stops the analyzer.
 		/// </summary>
 		private void Play()
 		{
 			m_playRequested = false;
 			m_stopRequested = false;
+			if (m_analyzer.StartAnalyzer() == 0)
+				return;
 			uint rate = (uint)m_exam.SampleRate;
 			uint end = (uint)m_exam.Scans.Count;
 			if (m_playFeedMode == (short)FeedModes.selections)
 			{
 				string[] bounds = Selections.Split(';')[0].Split(',');
-				Position = uint.Parse(bounds[0]);
-				end = Math.Min(end, uint.Parse(bounds[1]));
+				if (bounds.Length < 2)
+					end = Position;
+				else
+				{
+					Position = uint.Parse(bounds[0]);
+					end = Math.Min(end, uint.Parse(bounds[1]));
+				}
 			}
 			if (m_playEpochs >= 0)
 				end = Math.Min(end, Position + (uint)m_playEpochs * rate);
-			if (m_analyzer.StartAnalyzer() == 0)
-				return;
 			int nchan = m_exam.ChannelNames.Length;
 			while (Position < end && !m_stopRequested)
 			{
