@@ -200,6 +200,11 @@ namespace Tests
 				m_host.SetupLog.GetRange(4, 3).ToArray());
 			Assert.NotSame(before, Filter.ChannelEdtArray);
 			Assert.DoesNotContain(m_analyzer.Electrodes.Electrodes, e => e.Enabled);
+
+			// A reset leaves no current scan: a run from the host's start analyses the exam again.
+			m_host.Position = 0;
+			m_analyzer.ProcessHotKey("F10");
+			Assert.Equal(80, Events("Spike").Count);
 		}
 
 		[Fact]
@@ -226,6 +231,18 @@ namespace Tests
 			m_analyzer.StartPlayClick();
 
 			Assert.Equal(80, Events("Spike").Count);
+		}
+
+		[Fact]
+		public void BackgroundWithNoSelectionPlaysNothing()
+		{
+			BehindTrial.OpenEdt(m_analyzer, 0, 0);
+			m_analyzer.BackgroundSettings.bgMode = BackgroundModes.Custom;
+			m_host.Position = 256;
+
+			m_analyzer.CalculateBackground();
+
+			Assert.Equal(256u, m_host.Position);
 		}
 
 		[Fact]
@@ -316,17 +333,22 @@ namespace Tests
 		}
 	
 		/// <summary>
-		/// Plays Beep and Sound (of the given file) on spikes and stops at the first; returns the
-		/// messages shown.
+		/// Sets the Beep (frequency, duration) and Sound (file) of the Spike reaction, which also
+		/// stops the run, and plays on to the next spike; returns the messages shown.
 		/// </summary>
-		private List<string> BeepAndSoundOnFirstSpike(string wave)
+		private List<string> BeepAndSoundOnNextSpike(long frequency, long durationMsec, string wave)
 		{
-			BehindTrial.OpenEdt(m_analyzer, 0, 0);
 			Select("Spike", "Beep", "Sound", "Stop");
-			foreach (Reaction reaction in Profile.Reactions)
-				foreach (FenreLin.BData.Action action in reaction.Actions)
-					if (action is SoundAction)
-						((SoundAction)action).Settings.SoundFileName = wave;
+			foreach (FenreLin.BData.Action action in Profile.Reactions.Find(r => r.EventTypeName == "Spike").Actions)
+			{
+				if (action is SoundAction)
+					((SoundAction)action).Settings.SoundFileName = wave;
+				else if (action is BeepAction)
+				{
+					((BeepAction)action).Settings.Freq = frequency;
+					((BeepAction)action).Settings.Duration = durationMsec;
+				}
+			}
 			return ModalDialogs.Answer(m_analyzer.StartPlayClick, DialogResult.OK);
 		}
 
@@ -344,19 +366,18 @@ namespace Tests
 					writer.Write(word);
 				writer.Write(new byte[1600]);
 			}
+			BehindTrial.OpenEdt(m_analyzer, 0, 0);
 
-			Assert.Empty(BeepAndSoundOnFirstSpike(wave));
+			// A 0 ms beep, which the Beep setup form offers, is no beep and no error.
+			Assert.Empty(BeepAndSoundOnNextSpike(1000, 0, wave));
 			Assert.InRange(m_host.Position, 21u * 256, 23u * 256);
 			File.Delete(wave);
-		}
 
-		[Fact]
-		public void MissingSoundFileIsReported()
-		{
-			List<string> messages = BeepAndSoundOnFirstSpike("/nonexistent/tada.wav");
-
-			Assert.Equal(4, messages.Count);
-			Assert.Contains("/nonexistent/tada.wav", messages[0]);
+			// What each action hands to WinApi is played: a frequency it cannot play and a missing
+			// file are reported.
+			List<string> messages = BeepAndSoundOnNextSpike(20, 100, "/nonexistent/tada.wav");
+			Assert.Contains(messages, m => m.Contains("frequency"));
+			Assert.Contains(messages, m => m.Contains("/nonexistent/tada.wav"));
 		}
 	
 		[Fact]

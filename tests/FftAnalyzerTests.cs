@@ -109,6 +109,17 @@ namespace Tests
 			Assert.False(analyzer.RunToolbar.ButtonStep.Visible);
 			Assert.IsType<FftCalculator>(FormOf(analyzer).CalculatorsContainer.Calculators[0]);
 			Assert.Equal("Power Spectrum", FormOf(analyzer).CalculatorsContainer.Calculators[0].Title);
+
+			// The run bar settles in its panel: no more resizing once the form is shown.
+			ToolBar toolBar = (ToolBar)analyzer.RunToolbar.Controls[1];
+			int resizes = 0;
+			toolBar.SizeChanged += delegate { resizes++; };
+			for (int i = 0; i < 20; i++)
+			{
+				Application.DoEvents();
+				System.Threading.Thread.Sleep(10);
+			}
+			Assert.InRange(resizes, 0, 2);
 		}
 
 		[Fact]
@@ -116,11 +127,13 @@ namespace Tests
 		{
 			FftAnalyzer analyzer = new FftAnalyzer();
 			ExamHost host = OpenOnExam(analyzer);
-			host.Selections = "256,768;";
+			// A 1 s selection: the run takes a whole epoch (2 s) from its start.
+			host.Selections = "256,512;";
 			// The window is activated, which sets the results folder.
 			typeof(Form).GetMethod("OnActivated", Private).Invoke(FormOf(analyzer), new object[] {EventArgs.Empty});
 			Assert.Equal(1, analyzer.SetAction("Run FFT,WholeExam"));
 
+			Assert.Equal("256,768;", host.Selections);
 			CalcResult result = Result(analyzer);
 			Assert.Equal(new string[] {"F3", "C3"}, Names(result));
 			foreach (DataChannel channel in result.DataBuffer.DataChannels)

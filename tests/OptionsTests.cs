@@ -159,6 +159,7 @@ namespace Tests
 				Menu(dlg, "menuItemNew");
 				Select(dlg, 3, 0);
 				Menu(dlg, "menuItemDelete");
+				Find<CheckBox>(Select(dlg, 5, 0), "checkBoxBeep").Checked = true;
 				Click(dlg, "buttonOK");
 			});
 			analyzer.CloseAnalyzer();
@@ -170,6 +171,9 @@ namespace Tests
 			EdtProfile high = saved.GetProfileByName("High");
 			Assert.Equal(500, high.m_thresholdSettingsUV.min);
 			Assert.Equal(new string[] {"Type1"}, high.m_spikes.Select(sp => sp.name));
+			// The new profile's actions are its own: a Beep ticked for waves leaves "default" as it was.
+			Assert.True(high.Reactions[0].Actions.OfType<BeepAction>().Single().Selected);
+			Assert.False(saved.GetProfileByName("default").Reactions[0].Actions.OfType<BeepAction>().Single().Selected);
 
 			analyzer = OpenEdt(out host);
 			analyzer.StartPlayClick();
