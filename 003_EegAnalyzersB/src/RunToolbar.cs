@@ -29,8 +29,8 @@ namespace EegAnalyzersB
 		{
 			m_toolBar.Appearance = ToolBarAppearance.Flat;
 			m_toolBar.TextAlign = ToolBarTextAlign.Right;
-			// Not wrapped, the bar keeps the height its panel gives it (a wrapped one under Mono
-			// asks for more and is resized without end).
+			// Not wrapped, the bar asks for its buttons' height, the 24 px its panel gives it; a
+			// wrapped one under Mono asks for 2 px more and is resized without end.
 			m_toolBar.Wrappable = false;
 			m_toolBar.Dock = DockStyle.Fill;
 			m_toolBar.Buttons.AddRange(new ToolBarButton[] {m_buttonStart, m_buttonStop, m_buttonStep, m_buttonReset,
