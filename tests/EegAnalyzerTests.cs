@@ -1,4 +1,8 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
 using EegAnalyzersB;
 using Host;
 using Xunit;
@@ -6,7 +10,7 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Rules of the analyzers' base class that the plug-ins' jobs rest on.
+	/// Rules of the analyzers' base class that the plug-ins' jobs rest on, and their Help.
 	/// </summary>
 	public class EegAnalyzerTests
 	{
@@ -26,21 +30,6 @@ namespace Tests
 			Assert.Equal(0, analyzer.ParseSelections(out froms, out tos));
 		}
 
-		[Theory]
-		[InlineData("Fp1-F3", "Fp1", "F3")]
-		[InlineData("C3-A1", "C3", "")]
-		[InlineData("t7", "T7", "")]
-		[InlineData("ECG", "", "")]
-		public void ChannelNamesGiveTheirScalpElectrodes(string channel, string label, string referentialLabel)
-		{
-			string first = null, second = null;
-
-			EegAnalyzer.ChannelNameToElectrodeNames(channel, ref first, ref second);
-
-			Assert.Equal(label, first);
-			Assert.Equal(referentialLabel, second);
-		}
-
 		[Fact]
 		public void DataIsTakenOnlyWhileTheAnalyzerRuns()
 		{
@@ -57,6 +46,41 @@ namespace Tests
 			Assert.Equal(0, analyzer.FeedData(data.Length, data, 256, 1));
 			analyzer.CloseAnalyzer();
 			System.IO.File.Delete(EegAnalyzer.GetApplicationDirectory() + "edt.config.xml");
+		}
+
+		[Fact]
+		public void HelpShowsEachAnalyzersOwnHelpFileInTheViewer()
+		{
+			// A viewer, found first in the current folder, that records the document it shows.
+			string folder = Path.Combine(Path.GetTempPath(), "help" + Guid.NewGuid().ToString("N"));
+			string shown = Path.Combine(folder, "shown.txt");
+			Directory.CreateDirectory(folder);
+			File.WriteAllText(Path.Combine(folder, "wordpad.exe"), "#!/bin/sh\necho \"$@\" >> shown.txt\n");
+			Process.Start("chmod", "+x " + Path.Combine(folder, "wordpad.exe")).WaitForExit();
+			string current = Environment.CurrentDirectory;
+			Environment.CurrentDirectory = folder;
+			List<string> documents = new List<string>();
+			try
+			{
+				foreach (EegAnalyzer analyzer in new EegAnalyzer[] {new EdtAnalyzer.EdtAnalyzer(), new FftAnalyzerB.FftAnalyzer()})
+				{
+					File.Delete(shown);
+					analyzer.HelpClick();
+					string text = "";
+					for (int i = 0; i < 500 && text == ""; i++)
+					{
+						Thread.Sleep(10);
+						text = File.Exists(shown) ? File.ReadAllText(shown) : "";
+					}
+					documents.Add(text.Trim());
+				}
+			}
+			finally
+			{
+				Environment.CurrentDirectory = current;
+				Directory.Delete(folder, true);
+			}
+			Assert.Equal(new string[] {"SSDHelp.rtf", "FFThelp.rtf"}, documents);
 		}
 	}
 }

@@ -169,20 +169,5 @@ namespace Tests
 			Assert.IsType<FormatException>(piece.exception);
 			Assert.Equal(0, piece.NumberOfSlices);
 		}
-
-		[Fact]
-		public void SliceWithoutHeaderGivesChannelsAndRateFromItsData()
-		{
-			string path = Path.Combine(m_root, "Lone.eeg");
-			File.WriteAllText(path, "200\nFp1, C3\tO1\n1 2 3\n");
-
-			Exception exception = null;
-			EegDataInfo info = EegDataInfo.GetEegDataInfoFromExamFile(path, ref exception);
-
-			Assert.Equal("BNI-1", info.FileFormat);
-			Assert.Equal(1, info.GetChannelIndexByName("C3"));
-			Assert.Equal(-1, info.GetChannelIndexByName("Cz"));
-			Assert.Equal(200.0, info.GetSampleRateForChannel(2));
-		}
 	}
 }

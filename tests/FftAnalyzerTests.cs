@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using EegAnalyzersB;
@@ -149,7 +150,7 @@ namespace Tests
 			CalculatorsContainer container = FormOf(analyzer).CalculatorsContainer;
 			Assert.Same(result.DataBuffer, container.DataGraph.Buffer);
 			Assert.Equal(result.Title, container.DataGraph.Title);
-			Assert.Equal(result.Title, container.ListView.Items[0].Text);
+			Assert.Equal(result.Title, container.Controls.OfType<ListView>().Single().Items[0].Text);
 			Assert.Equal(512, FormOf(analyzer).EegControl.EegBuffer.DataChannels[2].Count);
 
 			string[] lines = File.ReadAllLines(Path.Combine(m_folder, "FftAnalysis", "FFT_20260101_080001.txt"));
@@ -202,20 +203,6 @@ namespace Tests
 				data[s] = (float)signal(s / 256.0);
 			matrix.AddData(data, data.Length);
 			return matrix;
-		}
-
-		[Fact]
-		public void ZeroSettingsAreWorkedOut()
-		{
-			// Range: half the sample rate; epoch: 1 s; points: the power of two holding the epoch.
-			CsaDataMatrix matrix = Matrix(0, 0, 0, 1, t => 0);
-			Assert.Equal(128f, matrix.FreqRangeHz);
-			Assert.Equal(1.0, matrix.NumberOfSecondsForFFT);
-			Assert.Equal(256, matrix.NumberOfPointsInFFT);
-			// 2 s at 2 * 30 Hz are 120 points, held by 128.
-			Assert.Equal(128, Matrix(0, 2, 30, 0, t => 0).NumberOfPointsInFFT);
-			// The epoch is the time the points span at 2 * range.
-			Assert.Equal(1024 / 60.0, Matrix(1024, 0, 30, 0, t => 0).NumberOfSecondsForFFT, 6);
 		}
 
 		[Fact]

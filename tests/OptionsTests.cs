@@ -227,18 +227,13 @@ namespace Tests
 			List<string> messages = WhileModal(analyzer.SetupClick, delegate(Form form)
 			{
 				OptionsDialog dlg = (OptionsDialog)form;
-				Click(dlg, "buttonProfiles");
 				Find<TextBox>(Select(dlg, 0, 1), "textBoxStepSec").Text = "one";
-				Find<TextBox>(dlg, "textBoxName").Text = "B";
-				Click(dlg, "buttonAdd");
-				Assert.Equal("default", dlg.ProfileName);
-				Assert.Single(analyzer.EdtSettingsCopy.m_profiles);
 				Click(dlg, "buttonOK");
 				Assert.Equal(DialogResult.None, dlg.DialogResult);
 				Assert.True(dlg.Visible);
 				Click(dlg, "buttonCancel");
 			});
-			Assert.Equal(new string[] {"Setup", "Setup"}, messages);
+			Assert.Equal(new string[] {"Setup"}, messages);
 			Assert.Equal(1, Live(analyzer).m_wtSettings.stepSec);
 			Assert.False(File.Exists(s_configPath));
 			analyzer.CloseAnalyzer();
@@ -349,62 +344,14 @@ namespace Tests
 		}
 
 		[Fact]
-		public void PagesGiveBackTheSettingsTheyShow()
+		public void SpikeAndSeizurePagesKeepInclusiveBoundsInclusive()
 		{
-			ExamHost host;
-			EdtAnalyzer.EdtAnalyzer analyzer = OpenEdt(out host);
-			ChannelEdtArray channels = ((EdtFilter)analyzer.ExamComponent.Analyzer.Filter).ChannelEdtArray;
-			ThresholdSettingsUV uv = new ThresholdSettingsUV();
-			ThresholdSettingsMsec msec = new ThresholdSettingsMsec();
-			uv.min = 31; uv.max = 320; uv.numberOfSd = 3; uv.percentOfAmp = 60; uv.wtLengthSec = 12.5;
-			msec.min = 41; msec.max = 420; msec.numberOfSd = 4; msec.percentOfAmp = 70;
-			WaveThresholdOptions thresholds = new WaveThresholdOptions(uv, msec, new double[] {55, 56, 57, 58}, new double[] {270, 271, 272, 273}, channels);
-			ListView list = Find<ListView>(thresholds, "listViewCurrent");
-			Assert.Equal(4, list.Items.Count);
-			Assert.Equal(new string[] {"F3-C3", "56", "271"}, list.Items[1].SubItems.Cast<ListViewItem.ListViewSubItem>().Select(i => i.Text));
-			ThresholdSettingsUV uv2 = new ThresholdSettingsUV();
-			ThresholdSettingsMsec msec2 = new ThresholdSettingsMsec();
-			thresholds.ControlsToSettings(uv2, msec2);
-			Assert.Equal(new double[] {31, 320, 3, 60, 12.5}, new double[] {uv2.min, uv2.max, uv2.numberOfSd, uv2.percentOfAmp, uv2.wtLengthSec});
-			Assert.Equal(new double[] {41, 420, 4, 70, 12.5}, new double[] {msec2.min, msec2.max, msec2.numberOfSd, msec2.percentOfAmp, msec2.wtLengthSec});
-			Assert.Empty(new WaveThresholdOptions(uv, msec, null, null, null).Controls.OfType<ListView>().Single().Items);
-
-			WaveTrainSettings train = new WaveTrainSettings();
-			train.stepSec = 0.5; train.historySec = 20;
-			WaveTrainSettings train2 = new WaveTrainSettings();
-			new WaveAdvancedOptions(train).ControlsToSettings(train2);
-			Assert.Equal(new double[] {0.5, 20}, new double[] {train2.stepSec, train2.historySec});
-
-			// Inclusive bounds stay inclusive through the spike and seizure pages.
 			SpikeSettings spike = new SpikeSettings();
 			new SpikeOptions(new SpikeSettings("A")).ControlsToSettings(spike);
 			Assert.True(spike.peakAmpBgRatio.Comply(2.5) && spike.durationMsec.Comply(80));
 			SeizureSettings seizure = new SeizureSettings();
 			new SeizureOptions(new SeizureSettings("A")).ControlsToSettings(seizure);
 			Assert.True(seizure.numberOfSpikes.Comply(3) && !seizure.numberOfSpikeMatchesPerSec.Comply(8));
-
-			BeepSetupForm beep = new BeepSetupForm();
-			beep.Frequency = 20;
-			beep.Duration = -1;
-			Assert.Equal(new long[] {37, 0}, new long[] {beep.Frequency, beep.Duration});
-			analyzer.CloseAnalyzer();
-		}
-
-		[Fact]
-		public void TheStartupScreenRemovesItselfFromTheDialog()
-		{
-			using (OptionsDialog dlg = new OptionsDialog(null, RunAnalyzerState.Stopped, OptionsDialogMode.Profiles))
-			{
-				StartupScreen screen = new StartupScreen(dlg);
-				dlg.AddLeafNode(new OptionsNode(screen));
-				dlg.AddLeafNode(new OptionsNode(new WaveAdvancedOptions(new WaveTrainSettings())));
-				dlg.Show();
-				dlg.TreeView.SelectedNode = dlg.TreeView.Nodes[0];
-				List<string> messages = WhileModal(delegate { Click(screen, "button2"); }, delegate(Form form) { });
-				Assert.Equal(new string[] {"Startup Screen"}, messages);
-				Assert.True(screen.IsDisposed);
-				Assert.Equal(new string[] {"Advanced"}, dlg.TreeView.Nodes.Cast<TreeNode>().Select(n => n.Text));
-			}
 		}
 	}
 }

@@ -67,8 +67,7 @@ namespace EegAnalyzersB
 	[ComVisible(false)]
 	public class HeadControl : UserControl
 	{
-		// Positions on the head, x to the right ear and y to the nose, radius 1. T7, T8, P7 and P8
-		// are the newer names of T3, T4, T5 and T6.
+		// Positions on the head, x to the right ear and y to the nose, radius 1.
 		private static readonly Dictionary<string, PointF> s_positions = new Dictionary<string, PointF>(StringComparer.OrdinalIgnoreCase)
 		{
 			{"Fp1", new PointF(-0.3f, 0.9f)}, {"Fp2", new PointF(0.3f, 0.9f)},
@@ -78,9 +77,7 @@ namespace EegAnalyzersB
 			{"C4", new PointF(0.45f, 0f)}, {"T4", new PointF(0.9f, 0f)},
 			{"T5", new PointF(-0.72f, -0.55f)}, {"P3", new PointF(-0.38f, -0.47f)}, {"Pz", new PointF(0f, -0.45f)},
 			{"P4", new PointF(0.38f, -0.47f)}, {"T6", new PointF(0.72f, -0.55f)},
-			{"O1", new PointF(-0.3f, -0.9f)}, {"O2", new PointF(0.3f, -0.9f)},
-			{"T7", new PointF(-0.9f, 0f)}, {"T8", new PointF(0.9f, 0f)},
-			{"P7", new PointF(-0.72f, -0.55f)}, {"P8", new PointF(0.72f, -0.55f)}
+			{"O1", new PointF(-0.3f, -0.9f)}, {"O2", new PointF(0.3f, -0.9f)}
 		};
 
 		private ElectrodeArray m_electrodes = null;

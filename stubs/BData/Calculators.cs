@@ -165,7 +165,6 @@ namespace FenreLin.BData
 
 		public List<Calculator> Calculators { get { return m_Calculators; } }
 		public DataGraphT DataGraph { get { return m_DataGraph; } }
-		public ListView ListView { get { return m_ListView; } }
 
 		public string Directory
 		{
