@@ -60,7 +60,6 @@ namespace FenreLin.BData
 	public class Reaction
 	{
 		public string EventTypeName = "";
-		public string Condition = null;
 		public List<Action> Actions = new List<Action>();
 
 		public Reaction()
@@ -70,7 +69,6 @@ namespace FenreLin.BData
 		public Reaction(string eventTypeName, string condition, List<Action> actions)
 		{
 			EventTypeName = eventTypeName;
-			Condition = condition;
 			Actions = actions;
 		}
 
@@ -79,7 +77,7 @@ namespace FenreLin.BData
 			List<Action> actions = new List<Action>();
 			foreach (Action action in Actions)
 				actions.Add(action.CreateCopy());
-			return new Reaction(EventTypeName, Condition, actions);
+			return new Reaction(EventTypeName, null, actions);
 		}
 	}
 

@@ -13,11 +13,10 @@ namespace FenreLin.BData
 	{
 		public enum IncludeTimeWithEachScanMode
 		{
-			TimeNever,
-			TimeEachScan
+			TimeNever
 		}
 
-		public IncludeTimeWithEachScanMode IncludeTimeWithEachScan = IncludeTimeWithEachScanMode.TimeEachScan;
+		public IncludeTimeWithEachScanMode IncludeTimeWithEachScan;
 		public DateTime StartDateTime;
 		public double SampleRate;
 		public string[] ChannelNames = new string[0];
@@ -93,8 +92,6 @@ namespace FenreLin.BData
 			int nchan = data.Length / Math.Max(numberOfScans, 1);
 			for (int scan = 0; scan < numberOfScans; scan++)
 			{
-				if (m_DataFormatInfo.IncludeTimeWithEachScan == DataFormatInfo.IncludeTimeWithEachScanMode.TimeEachScan)
-					m_DataFile.Write(clock.GetDateTime(clock.CurrentScan + scan).ToString("yyyy-MM-dd HH:mm:ss.fff") + "\t");
 				for (int i = 0; i < nchan; i++)
 					m_DataFile.Write((i > 0 ? "\t" : "") + data[scan * nchan + i].ToString(CultureInfo.InvariantCulture));
 				m_DataFile.WriteLine();
