@@ -509,7 +509,8 @@ namespace EegAnalyzersB
 
 		/// <summary>
 		/// On OK in Profiles mode the shown profile is replaced by the pages' values, since the
-		/// analyzer takes only its settings copy. A page that cannot be read keeps the dialog open.
+		/// analyzer takes only its settings copy. A page that cannot be read keeps the dialog open
+		/// (an exception left to Mono's modal loop would leave the dialog open for good).
 		/// </summary>
 		private void OptionsDialog_FormClosing(object sender, FormClosingEventArgs e)
 		{
@@ -621,18 +622,8 @@ namespace EegAnalyzersB
 		/// </summary>
 		private void buttonAdd_Click(object sender, System.EventArgs e)
 		{
-			string oldName = m_profileName;
 			m_profileName = textBoxName.Text;
-			try
-			{
-				m_profiles.AddProfile(this);
-			}
-			catch (Exception ex)
-			{
-				m_profileName = oldName;
-				ShowError(ex);
-				return;
-			}
+			m_profiles.AddProfile(this);
 			FillProfiles();
 		}
 
@@ -641,14 +632,7 @@ namespace EegAnalyzersB
 		/// </summary>
 		private void buttonSave_Click(object sender, System.EventArgs e)
 		{
-			try
-			{
-				m_profiles.ReplaceProfile(this);
-			}
-			catch (Exception ex)
-			{
-				ShowError(ex);
-			}
+			m_profiles.ReplaceProfile(this);
 		}
 
 		/// <summary>
