@@ -489,8 +489,6 @@ namespace EdtAnalyzer
 		{
 			spikeSettings.name = SpikeTypeLabel.Text;
 			spikeSettings.peakAmpBgRatio.on = this.PeakAmpCheckBox.Checked;
-			// Range bounds are parsed into From/To, so each keeps the inclusiveness the fresh settings
-			// give it; the text setters would make a bound without ";incl" exclusive.
 			spikeSettings.peakAmpBgRatio.From = Convert.ToDouble(this.PeakAmpFrom.Text);
 			spikeSettings.peakAmpBgRatio.To = Convert.ToDouble(this.PeakAmpTo.Text);
 			spikeSettings.durationMsec.on = this.DurationCheckBox.Checked;
