@@ -363,10 +363,10 @@ namespace Tests
 		public void StimulationOnASpikeIsStoppedAndLoggedAtTheRunsEnd()
 		{
 			string log = Path.Combine(Path.GetTempPath(), "PulseGenerator.log");
-			// One channel, so one spike starts one train before the run stops.
+			// One channel: each of its spikes restarts the train, and the run's end stops the last.
 			m_host.ChannelsChecked = new bool[] {true, false, false, false};
 			BehindTrial.OpenEdt(m_analyzer, 0, 0);
-			Select("Spike", "Stimulation", "Stop");
+			Select("Spike", "Stimulation");
 
 			m_analyzer.StartPlayClick();
 
@@ -374,8 +374,12 @@ namespace Tests
 			string text = File.ReadAllText(log);
 			System.Threading.Thread.Sleep(1500);
 			Assert.Equal(text, File.ReadAllText(log));
-			Assert.Contains("Pulse generation started", text);
-			Assert.Contains("Pulse generation stopped", text.Substring(text.Trim().LastIndexOf('\n') + 1));
+			Assert.Contains("Pulse generation stopped", text.Substring(text.LastIndexOf("Pulse generation started")));
+			// Each start's train (<, [) ended (]) before the next start, the last before the log closed.
+			string trains = "";
+			foreach (string line in text.Split('\n'))
+				trains += line.StartsWith("Pulse generation started") ? "<" : line.StartsWith("Packet train started") ? "[" : line.StartsWith("Packet train finished") ? "]" : "";
+			Assert.Matches(@"^(<\[\]){2,}$", trains);
 			File.Delete(log);
 		}
 	

@@ -61,10 +61,11 @@ namespace Tests
 			settings.PulseSettings.FreqHz = 5;
 			settings.PulseSettings.WidthMicroSec = 100000;
 			settings.PulseSettings.SecondHalfWidthMicroSec = 50000;
-			settings.TrainSettings.Type = DurationType.Minutes;
-			settings.TrainSettings.Duration = 1.5 / 60;
-			settings.TrainSettings.OnTimeSec = 1;
-			settings.TrainSettings.OffTimeSec = 1;
+			// 2 packets of 3 pulses, 0.5 s on and 0.3 s off.
+			settings.TrainSettings.Type = DurationType.Times;
+			settings.TrainSettings.Duration = 2;
+			settings.TrainSettings.OnTimeSec = 0.5;
+			settings.TrainSettings.OffTimeSec = 0.3;
 			settings.LogSettings.ShowPackets = true;
 			// A battery check every 1.3 s, so one falls in the 1.5 s watched after the stop.
 			settings.LogSettings.NotifyBatteryErrors = true;
@@ -79,19 +80,31 @@ namespace Tests
 
 				DataEvent ev = new DataEvent(DateTime.Now, "Seizure", new string[] { "C3" }, "test", "", "Magenta");
 				Assert.True(DataEvents.React(ev, reactions, null));
-				Assert.Superset(new HashSet<short>(new short[] { High, Low, Base }), Levels(800));
+				int pulses, restartedPulses;
+				double ms, restartedMs;
+				Assert.Superset(new HashSet<short>(new short[] { High, Low, Base }), Train(out pulses, out ms));
+				// An event in the second packet restarts the train: a fresh, whole train follows.
+				Assert.True(DataEvents.React(ev, reactions, null));
+				Thread.Sleep(1100);
+				Assert.True(DataEvents.React(ev, reactions, null));
+				Train(out restartedPulses, out restartedMs);
+				Assert.InRange(restartedPulses, pulses - 1, pulses + 1);
+				Assert.InRange(restartedMs / ms, 0.8, 1.25);
 				// The train stops itself after the off time, and the port stays at 0.
-				Stopwatch sw = Stopwatch.StartNew();
-				while (PortAccess._inp(DataReg) != 0 && sw.ElapsedMilliseconds < 5000)
-				{
-					Thread.Sleep(2);
-				}
 				HashSet<short> after = Levels(1500);
 				Assert.True(after.SetEquals(new short[] { 0 }), string.Join(",", after));
 
 				action.Terminate();
 				string text = File.ReadAllText(log);
 				Assert.DoesNotContain("stale", text);
+				// Packets in each train: the restarted train ended before the fresh one began.
+				string trains = "";
+				foreach (string line in text.Split('\n'))
+				{
+					trains += line.StartsWith("Packet train started") ? "[" : line.StartsWith("Packet started") ? "p" :
+						line.StartsWith("Packet train finished") ? "]" : "";
+				}
+				Assert.Matches(@"^\[pp\]\[p+\]\[pp\]$", trains);
 				foreach (string line in new string[] { "Pulse generation started", "Frequency(Hz)=5;",
 					"Pulse Width(uSec)=100000;", "Packet train started", "Packet started", "Battery",
 					"Packet stopped", "Packet train finished", "Pulse generation stopped" })
@@ -173,6 +186,31 @@ namespace Tests
 				seen.Add(PortAccess._inp(DataReg));
 				Thread.Sleep(2);
 			}
+			return seen;
+		}
+
+		/// <summary>
+		/// Waits for a train on the port (up to 5 s), then samples it until it ends at 0 (the battery
+		/// check's bit 3 aside); returns the levels seen, the pulses and the train's time.
+		/// </summary>
+		private static HashSet<short> Train(out int pulses, out double ms)
+		{
+			Stopwatch sw = Stopwatch.StartNew();
+			while ((PortAccess._inp(DataReg) & 7) == 0 && sw.ElapsedMilliseconds < 5000)
+			{
+				Thread.Sleep(1);
+			}
+			HashSet<short> seen = new HashSet<short>();
+			short last = 0;
+			pulses = 0;
+			sw.Restart();
+			for (short level = PortAccess._inp(DataReg); (level & 7) != 0 && sw.ElapsedMilliseconds < 10000; level = PortAccess._inp(DataReg))
+			{
+				pulses += (level & 7) == High && (last & 7) != High ? 1 : 0;
+				seen.Add(last = level);
+				Thread.Sleep(1);
+			}
+			ms = sw.Elapsed.TotalMilliseconds;
 			return seen;
 		}
 

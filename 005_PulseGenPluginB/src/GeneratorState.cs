@@ -49,6 +49,10 @@ namespace PulseGenPluginB
 		public TimerState OnTimerState = new TimerState();
 		public PulseTimerState PulseTimerState = new PulseTimerState();
 		public BatteryTimerState BatteryTimerState = new BatteryTimerState();
+		// A stop sets StopRequested to cut the off-time wait short; the train's thread sets
+		// TrainEnded as it ends.
+		public ManualResetEvent StopRequested = new ManualResetEvent(false);
+		public ManualResetEvent TrainEnded = new ManualResetEvent(true);
 		
 		public event LogEventHandler LogEvent;
 

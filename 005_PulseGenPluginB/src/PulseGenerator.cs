@@ -218,8 +218,9 @@ namespace PulseGenPluginB
 		private static void TrainTimerStart(
 			GeneratorState state)
 		{
-			// Starts the packet train timer.
-			state.TrainTimerState.Finished = false;
+			// Starts the packet train timer. A fresh timer state, so a stopped train's timer
+			// cannot end this one.
+			state.TrainTimerState = new TimerState();
 			
 			if(state.Settings.TrainSettings.Type != DurationType.Continuous)
 			{
@@ -325,8 +326,8 @@ namespace PulseGenPluginB
 		private static void OnTimerStart(
 			GeneratorState state)
 		{
-			// Starts the pulse packet duration timer.
-			state.OnTimerState.Finished = false;
+			// Starts the pulse packet duration timer, on a fresh state like the train timer.
+			state.OnTimerState = new TimerState();
 				
 			long l = (long)(state.Settings.TrainSettings.OnTimeSec * 1000);
 			state.OnTimerState.tmr = new System.Threading.Timer(
@@ -482,6 +483,10 @@ namespace PulseGenPluginB
 		{
 			// The idea is to have the stimulus signals generated
 			// in their own thread so GUI responsiveness isn't impaired.
+			// A train still ending (stopped, or just finished by itself) ends first.
+			m_State.TrainEnded.WaitOne();
+			m_State.TrainEnded.Reset();
+			m_State.StopRequested.Reset();
 			m_State.State = GenerationState.Generating;
 
 			string sLogMessage = "Pulse generation started at " 
@@ -591,18 +596,24 @@ namespace PulseGenPluginB
 				// The port is returned to base level before the off period so no level is held
 				// during the pause.
 				OutPort(pg, base_level, state);
-				Thread.Sleep(offTimeMsec);
+				// A stop cuts the off period short.
+				state.StopRequested.WaitOne(offTimeMsec);
 			}
 			state.WriteLog("PacketTrain", "Packet train finished", false);
 			
 			// Also reached after a normal finish, so the monitoring timers are stopped and the
 			// port is zeroed in both cases.
 			StopGenerationStatic(state);
+			state.TrainEnded.Set();
 		}
 
 		public void StopGeneration()
 		{
 			StopGenerationStatic(m_State);
+			// Waits for the train's thread to end, so it never runs beside a new train and has
+			// written its last level and log line when this returns.
+			m_State.StopRequested.Set();
+			m_State.TrainEnded.WaitOne();
 		}
 
 		private static void StopGenerationStatic(
