@@ -370,9 +370,11 @@ namespace Tests
 
 			m_analyzer.StartPlayClick();
 
-			// The train was stopped and the log closed: nothing is written after the run.
+			// The train was stopped with the port at 0 and the log closed: nothing changes after the run.
 			string text = File.ReadAllText(log);
+			Assert.Equal(0, PulseGenPluginB.PortAccess._inp(888));
 			System.Threading.Thread.Sleep(1500);
+			Assert.Equal(0, PulseGenPluginB.PortAccess._inp(888));
 			Assert.Equal(text, File.ReadAllText(log));
 			Assert.Contains("Pulse generation stopped", text.Substring(text.LastIndexOf("Pulse generation started")));
 			// Each start's train (<, [) ended (]) before the next start, the last before the log closed.

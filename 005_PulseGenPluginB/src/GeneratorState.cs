@@ -40,7 +40,7 @@ namespace PulseGenPluginB
 	{
 		/// <summary>
 		/// This field starts as Canceled, so StopGeneration before any start only disposes timers
-		/// and writes no log.
+		/// and zeroes the port, and writes no log.
 		/// </summary>
 		public GenerationState State = GenerationState.Canceled;
 		public MicroSecondTimer Timer = null;

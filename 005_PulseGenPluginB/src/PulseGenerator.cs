@@ -632,15 +632,18 @@ namespace PulseGenPluginB
 				state.BatteryTimerState.tmr = null;
 			}
 
+			// Every call zeroes the port, so the train thread's own call after a stop from outside
+			// zeroes the base level that the thread wrote on ending its pulse.
+			OutPort(state.Settings.PortSettings.PortReg, 0, state);
+
 			// Makes repeated stops harmless: after the first stop, later calls only dispose timers
-			// that are still set.
+			// that are still set and zero the port.
 			if(state.State == GenerationState.Canceled)
 			{
 				return;
 			}
 
 			state.State = GenerationState.Canceled;
-			OutPort(state.Settings.PortSettings.PortReg, 0, state);
 			state.WriteLog("Stop","Pulse generation stopped",false);
 		}
 
