@@ -40,7 +40,7 @@ namespace PulseGenPluginB
 	{
 		/// <summary>
 		/// This field starts as Canceled, so StopGeneration before any start only disposes timers
-		/// and writes no log.
+		/// and zeroes the port, and writes no log.
 		/// </summary>
 		public GenerationState State = GenerationState.Canceled;
 		public MicroSecondTimer Timer = null;
@@ -49,6 +49,10 @@ namespace PulseGenPluginB
 		public TimerState OnTimerState = new TimerState();
 		public PulseTimerState PulseTimerState = new PulseTimerState();
 		public BatteryTimerState BatteryTimerState = new BatteryTimerState();
+		// A stop sets StopRequested to cut the off-time wait short; the train's thread sets
+		// TrainEnded as it ends.
+		public ManualResetEvent StopRequested = new ManualResetEvent(false);
+		public ManualResetEvent TrainEnded = new ManualResetEvent(true);
 		
 		public event LogEventHandler LogEvent;
 
