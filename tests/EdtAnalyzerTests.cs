@@ -399,10 +399,7 @@ namespace Tests
 			Assert.Equal(text, File.ReadAllText(log));
 			Assert.Contains("Pulse generation stopped", text.Substring(text.LastIndexOf("Pulse generation started")));
 			// Each start's train (<, [) ended (]) before the next start, the last before the log closed.
-			string trains = "";
-			foreach (string line in text.Split('\n'))
-				trains += line.StartsWith("Pulse generation started") ? "<" : line.StartsWith("Packet train started") ? "[" : line.StartsWith("Packet train finished") ? "]" : "";
-			Assert.Matches(@"^(<\[\]){2,}$", trains);
+			Assert.Matches(@"^(<\[\]){2,}$", PulseGeneratorTests.Marks(text, "<[]", "Pulse generation started", "Packet train started", "Packet train finished"));
 			File.Delete(log);
 		}
 	

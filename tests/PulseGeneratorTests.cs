@@ -98,13 +98,7 @@ namespace Tests
 				string text = File.ReadAllText(log);
 				Assert.DoesNotContain("stale", text);
 				// Packets in each train: the restarted train ended before the fresh one began.
-				string trains = "";
-				foreach (string line in text.Split('\n'))
-				{
-					trains += line.StartsWith("Packet train started") ? "[" : line.StartsWith("Packet started") ? "p" :
-						line.StartsWith("Packet train finished") ? "]" : "";
-				}
-				Assert.Matches(@"^\[pp\]\[p+\]\[pp\]$", trains);
+				Assert.Matches(@"^\[pp\]\[p+\]\[pp\]$", Marks(text, "[p]", "Packet train started", "Packet started", "Packet train finished"));
 				foreach (string line in new string[] { "Pulse generation started", "Frequency(Hz)=5;",
 					"Pulse Width(uSec)=100000;", "Packet train started", "Packet started", "Battery",
 					"Packet stopped", "Packet train finished", "Pulse generation stopped" })
@@ -175,6 +169,20 @@ namespace Tests
 			// Measured 45 against the set 30 microseconds.
 			Assert.Equal(1.5, action.Settings.PulseSettings.CalibrationFactor);
 			Assert.Equal(10.0, before.FreqHz);
+		}
+
+		/// <summary>
+		/// The log's lines that start with one of the texts, each as its mark: marks[i] for starts[i].
+		/// </summary>
+		internal static string Marks(string log, string marks, params string[] starts)
+		{
+			string result = "";
+			foreach (string line in log.Split('\n'))
+			{
+				int i = Array.FindIndex(starts, s => line.StartsWith(s));
+				result += i < 0 ? "" : marks.Substring(i, 1);
+			}
+			return result;
 		}
 
 		private static HashSet<short> Levels(int ms)
