@@ -227,15 +227,22 @@ namespace Tests
 			List<string> messages = WhileModal(analyzer.SetupClick, delegate(Form form)
 			{
 				OptionsDialog dlg = (OptionsDialog)form;
-				Find<TextBox>(Select(dlg, 0, 1), "textBoxStepSec").Text = "one";
+				TextBox step = Find<TextBox>(Select(dlg, 0, 1), "textBoxStepSec");
+				step.Text = "one";
 				Click(dlg, "buttonOK");
 				Assert.Equal(DialogResult.None, dlg.DialogResult);
 				Assert.True(dlg.Visible);
-				Click(dlg, "buttonCancel");
+				// A failed Add adds nothing and keeps the shown profile, which the corrected OK saves.
+				Click(dlg, "buttonProfiles");
+				Find<TextBox>(dlg, "textBoxName").Text = "Bad";
+				Click(dlg, "buttonAdd");
+				Assert.Equal("default", dlg.ProfileName);
+				step.Text = "2";
+				Click(dlg, "buttonOK");
 			});
-			Assert.Equal(new string[] {"Setup"}, messages);
-			Assert.Equal(1, Live(analyzer).m_wtSettings.stepSec);
-			Assert.False(File.Exists(s_configPath));
+			Assert.Equal(new string[] {"Setup", "Setup"}, messages);
+			Assert.Equal(2, Live(analyzer).m_wtSettings.stepSec);
+			Assert.Equal(new string[] {"default"}, EdtSettings.Load(s_configPath).m_profiles.Select(p => p.m_name));
 			analyzer.CloseAnalyzer();
 		}
 

@@ -619,12 +619,22 @@ namespace EegAnalyzersB
 
 		/// <summary>
 		/// Adds the pages' values as a new profile under the typed name; it becomes the shown one.
+		/// A page that cannot be read adds nothing and keeps the shown profile.
 		/// </summary>
 		private void buttonAdd_Click(object sender, System.EventArgs e)
 		{
-			m_profileName = textBoxName.Text;
-			m_profiles.AddProfile(this);
-			FillProfiles();
+			string oldName = m_profileName;
+			try
+			{
+				m_profileName = textBoxName.Text;
+				m_profiles.AddProfile(this);
+				FillProfiles();
+			}
+			catch (Exception ex)
+			{
+				m_profileName = oldName;
+				ShowError(ex);
+			}
 		}
 
 		/// <summary>
