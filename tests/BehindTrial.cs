@@ -86,7 +86,7 @@ namespace Tests
 			return o.GetType().GetField(name, Private).GetValue(o);
 		}
 
-		private static void Set(object o, string name, object value)
+		internal static void Set(object o, string name, object value)
 		{
 			FieldInfo field = null;
 			for (Type t = o.GetType(); field == null; t = t.BaseType)

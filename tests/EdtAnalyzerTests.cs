@@ -154,6 +154,11 @@ namespace Tests
 			Assert.Equal(512u, m_host.Position);
 			Assert.Equal(0, m_analyzer.ProcessHotKey("F1"));
 			Assert.Equal(512u, m_host.Position);
+
+			// A host that takes no go-to-scan is told so, and the next step still runs.
+			BehindTrial.Set(m_analyzer, "OnGotoScan", null);
+			Assert.Equal(new string[] {"OnGotoScan == null"}, ModalDialogs.Answer(delegate { m_analyzer.ProcessHotKey("F9"); }, DialogResult.OK));
+			Assert.Equal(768u, m_host.Position);
 		}
 
 		[Fact]
@@ -257,6 +262,8 @@ namespace Tests
 			seizure.numberOfSpikeMatchesPerSec = new RangeCondition(true, 1, 999);
 			seizure.intervalSec = 5;
 			seizure.saveResults = true;
+			// Detection runs, and a rate is written, once a step.
+			Profile.m_wtSettings.stepSec = 0.5;
 			seizure.resultsFolder = folder;
 			// Setup OK does this after the profile changed.
 			BehindTrial.Call(m_analyzer, "UpdateExamComponent");
@@ -270,9 +277,9 @@ namespace Tests
 			Assert.Equal(1.0, m_analyzer.ExamComponent.Analyzer.DataGraph.Thresholds.Items[0].Value);
 			Assert.Equal("Seizure Type A in channels: Fp1-F3, F3-C3, C3-P3, P3-O1", m_analyzer.ExamComponent.Analyzer.AnalRecord.Buffer.Events[0].text);
 			string[] rates = File.ReadAllLines(Path.Combine(folder, "SpikeMatches", "default.SpikeMatches"));
-			Assert.Equal(60, rates.Length);
-			Assert.Equal("0", rates[19]);
-			Assert.True(double.Parse(rates[25], System.Globalization.CultureInfo.InvariantCulture) >= 1);
+			Assert.Equal(120, rates.Length);
+			Assert.Equal("0", rates[39]);
+			Assert.True(double.Parse(rates[50], System.Globalization.CultureInfo.InvariantCulture) >= 1);
 			Assert.Contains("<ChannelNames>", File.ReadAllText(Path.Combine(folder, "SpikeMatches", "default.edt")));
 			Assert.Contains("<Seizure name=\"Type A\">", File.ReadAllText(Path.Combine(folder, "SpikeMatches", "default.settings")));
 			Directory.Delete(folder, true);
@@ -291,6 +298,19 @@ namespace Tests
 			List<XmlDocument> spikes = Events("Spike");
 			Assert.Equal(40, spikes.Count);
 			Assert.DoesNotContain(spikes, s => Value(s, "chName") != "F3-C3" && Value(s, "chName") != "P3-O1");
+		}
+
+		[Fact]
+		public void WithNoChannelSelectedEveryChannelIsAnalyzed()
+		{
+			m_host.ChannelsChecked = new bool[4];
+			BehindTrial.OpenEdt(m_analyzer, 0, 0);
+			Select(null, "Event");
+
+			m_analyzer.StartPlayClick();
+
+			Assert.Equal(4, Filter.ChannelEdtArray.Count);
+			Assert.Equal(80, Events("Spike").Count);
 		}
 
 		[Fact]
@@ -317,7 +337,18 @@ namespace Tests
 			m_analyzer.EdtSettings.CurrentProfile = second;
 			Select("Spike", "Beep", "Stimulation");
 
-			m_analyzer.CloseAnalyzer();
+			// The range bounds are written and read in one form in every culture.
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				Assert.Equal(8, new SeizureSettings().numberOfSpikeMatchesPerSec.From);
+				m_analyzer.CloseAnalyzer();
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
 			EdtAnalyzer.EdtAnalyzer reopened = new EdtAnalyzer.EdtAnalyzer();
 			new ExamHost(reopened, SpikeExam(1));
 			BehindTrial.OpenEdt(reopened, 0, 0);
@@ -326,6 +357,7 @@ namespace Tests
 			Assert.Equal("second", loaded.m_name);
 			Assert.Same(loaded, reopened.EdtSettings.CurrentProfile);
 			Assert.Equal(35, loaded.m_thresholdSettingsUV.min);
+			Assert.Equal(2.5, loaded.m_spikes[0].peakAmpBgRatio.From);
 			Reaction spike = loaded.Reactions.Find(r => r.EventTypeName == "Spike");
 			Assert.IsType<PulseGenPluginB.PulseGeneratorAction>(spike.Actions.Find(a => a.Selected));
 			Assert.IsType<BeepAction>(spike.Actions.FindLast(a => a.Selected));
@@ -416,6 +448,10 @@ namespace Tests
 			Assert.Equal("C3", Value(Events("Seizure")[0], "chName"));
 			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
 			Assert.Empty(m_host.Events);
+
+			// A left click while stopped asks for the host's events; a host that gives none is no fault.
+			BehindTrial.Set(m_analyzer, "OnGetNextEegEvent", null);
+			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
 		}
 	}
 }

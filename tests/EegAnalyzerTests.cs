@@ -10,7 +10,8 @@ using Xunit;
 namespace Tests
 {
 	/// <summary>
-	/// Rules of the analyzers' base class that the plug-ins' jobs rest on, and their Help.
+	/// Rules of the analyzers' base class and of the detector's wave measure that the plug-ins'
+	/// jobs rest on, and their Help.
 	/// </summary>
 	public class EegAnalyzerTests
 	{
@@ -80,7 +81,28 @@ namespace Tests
 				Environment.CurrentDirectory = current;
 				Directory.Delete(folder, true);
 			}
-			Assert.Equal(new string[] {"SSDHelp.rtf", "FFThelp.rtf"}, documents);
+			Assert.Equal(new string[] {EegAnalyzer.GetApplicationDirectory() + "SSDHelp.rtf", EegAnalyzer.GetApplicationDirectory() + "FFThelp.rtf"}, documents);
+		}
+
+		[Fact]
+		public void WaveDurationsReachTheDurationLineOnBothSides()
+		{
+			// A peak of 100 between 0s: the 90% line is at 10, 1.8 samples before the peak and 0.9
+			// after it, where the next sample already lies below the line. The scans are past the
+			// int range, as in a long recording.
+			EdtAnalyzer.WaveParamCalculator calculator = new EdtAnalyzer.WaveParamCalculator(10);
+			foreach (double value in new double[] {0, 50, 100, 0, 0})
+				calculator.AddData(value);
+			calculator.SetStartPnt(3000000000);
+			calculator.SetMiddlePnt(3000000002);
+			calculator.SetEndPnt(3000000004);
+			double amp, left, right;
+
+			Assert.True(calculator.CalcWaveParams(out amp, out left, out right));
+
+			Assert.Equal(100, amp);
+			Assert.Equal(1.8, left, 6);
+			Assert.Equal(0.9, right, 6);
 		}
 	}
 }

@@ -152,6 +152,9 @@ namespace Tests
 				Control page = Select(dlg, 0, 0);
 				Find<TextBox>(page, "textBoxMinUV").Text = "500";
 				Find<TextBox>(page, "textBoxMaxUV").Text = "900";
+				page = Select(dlg, 1, 0);
+				Find<RadioButton>(page, "CalculatedOnesRadioButton").Checked = true;
+				Find<TextBox>(page, "BgLengthSec").Text = "12";
 				Find<TextBox>(dlg, "textBoxName").Text = "High";
 				Click(dlg, "buttonAdd");
 				// Edits after Add reach the profile through OK.
@@ -170,6 +173,8 @@ namespace Tests
 			Assert.Equal(new string[] {"default", "High"}, saved.m_profiles.Select(p => p.m_name));
 			EdtProfile high = saved.GetProfileByName("High");
 			Assert.Equal(500, high.m_thresholdSettingsUV.min);
+			Assert.Equal(BackgroundModes.Startup, high.m_bgSettings.bgMode);
+			Assert.Equal(12, high.m_bgSettings.bgLengthSec);
 			Assert.Equal(new string[] {"Type1"}, high.m_spikes.Select(sp => sp.name));
 			// The new profile's actions are its own: a Beep ticked for waves leaves "default" as it was.
 			Assert.True(high.Reactions[0].Actions.OfType<BeepAction>().Single().Selected);
@@ -179,6 +184,29 @@ namespace Tests
 			analyzer.StartPlayClick();
 			ChannelEdtArray channels = ((EdtFilter)analyzer.ExamComponent.Analyzer.Filter).ChannelEdtArray;
 			Assert.InRange(channels[0].MainWaveTrain.WaveFinder.ThresholdUV, 500, 900);
+			analyzer.CloseAnalyzer();
+		}
+
+		[Fact]
+		public void CalculateBackgroundTakesTheSpanTypedOnItsPage()
+		{
+			ExamHost host;
+			EdtAnalyzer.EdtAnalyzer analyzer = OpenEdt(out host);
+			Live(analyzer).m_bgSettings.bgMode = BackgroundModes.Custom;
+			string from = null;
+			// With no selection the typed span is offered; the offer is closed unanswered.
+			List<string> messages = WhileModal(analyzer.SetupClick, delegate(Form form)
+			{
+				Control page = Select((OptionsDialog)form, 1, 0);
+				Find<TextBox>(page, "textBoxBgFromSec").Text = "5";
+				Find<TextBox>(page, "textBoxBgToSec").Text = "15";
+				Click(page, "buttonCalculateBackground");
+				from = Find<TextBox>(page, "textBoxBgFromSec").Text;
+				Click(form, "buttonCancel");
+			});
+			Assert.Single(messages);
+			Assert.Equal("5", from);
+			Assert.Equal(15u, Live(analyzer).m_bgSettings.bgEndSec);
 			analyzer.CloseAnalyzer();
 		}
 

@@ -332,6 +332,7 @@ namespace EdtAnalyzer
 			else if (CalculatedOnesRadioButton.Checked )
 			{
 				backgroundSettings.bgMode	= BackgroundModes.Startup;
+				backgroundSettings.bgLengthSec = Convert.ToDouble( BgLengthSec.Text );
 				// UInt32.Parse throws on empty, negative or non-numeric text, and nothing here
 				// checks that start is before end.
 				m_startSec = UInt32.Parse( textBoxBgFromSec.Text )	;
@@ -478,7 +479,9 @@ namespace EdtAnalyzer
 		{
 			BackgroundSettings bs = m_edtAnalyzer.BackgroundSettings;
 
-			// do background calculation procedure again
+			// do background calculation procedure again, from the span in the boxes
+			m_startSec = UInt32.Parse( textBoxBgFromSec.Text )	;
+			m_endSec   = UInt32.Parse( textBoxBgToSec.Text )	;
 			bs.bgStartSec = m_startSec;
 			bs.bgEndSec   = m_endSec;
 			m_edtAnalyzer.CalculateBackground( );

@@ -106,8 +106,10 @@ namespace EdtAnalyzer {
             if (dialogResult == DialogResult.OK) {
                 m_Freq = form.Frequency;
                 m_Duration = form.Duration;
+                form.Dispose();
                 return true;
             }
+            form.Dispose();
             return false;
         }
     }

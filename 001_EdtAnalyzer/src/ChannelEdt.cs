@@ -515,13 +515,12 @@ namespace EdtAnalyzer
 								if (!seizureSettings.numberOfSpikes.on || m_SpikeTrain.ObjectTrain.Count > 0 && seizureSettings.numberOfSpikes.Comply(m_SpikeTrain.ObjectTrain.Count))
 								{
 									// Check if the spile train contains Inter-Spike Interval Variance that complies conditions
-									if (!seizureSettings.interSpikeIntervalVariance.on || seizureSettings.interSpikeIntervalVariance.Comply(m_SpikeTrain.InterSpikeVariance))
+									if (!seizureSettings.interSpikeIntervalVariance.on || m_SpikeTrain.ObjectTrain.Count > 0 && seizureSettings.interSpikeIntervalVariance.Comply(m_SpikeTrain.InterSpikeVariance))
 									{
 										// Условие ритмичности
 										if (!seizureSettings.rithmicity.on || (m_SpikeTrain.ObjectTrain.Count > 2 && seizureSettings.rithmicity.Comply(m_SpikeTrain.InterSpikeVariance/m_SpikeTrain.ObjectTrain.Count))) {
 
-										// With only the variance check on, a train with no spikes
-										// reaches here; variance is then -1.
+										// Both checks above let only a train with spikes reach here.
 										Spike		firstSpikeInTheSpikeTrain = (Spike)m_SpikeTrain.ObjectTrain[0];
 										// Seizure events are suppressed for sleepSec after the
 										// previous one: 10 s at 250 Hz skips spikes within 2500

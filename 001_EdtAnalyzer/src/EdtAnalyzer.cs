@@ -371,11 +371,11 @@ namespace EdtAnalyzer
 					if (filter.BgCalculated && profile.m_bgSettings.bgMode == BackgroundModes.Custom)
 					{
 						if (CurrentScan == MAXSCAN)
-							OnGotoScan(filter.StartScan);
+							IRunAnalyzerEvents.OnGotoScan(filter.StartScan);
 					}
 					else if (CurrentScan != MAXSCAN)
 					{
-						OnGotoScan(CurrentScan);
+						IRunAnalyzerEvents.OnGotoScan(CurrentScan);
 					}
 
 					// Channel selection, montage changes and navigation stay locked while
@@ -511,7 +511,7 @@ namespace EdtAnalyzer
 
 		public override void HelpClick()
 		{
-			WinApi.StartProcess("wordpad.exe", "SSDHelp.rtf", false);
+			WinApi.StartProcess("wordpad.exe", "\"" + GetApplicationDirectory() + "SSDHelp.rtf\"", false);
 		}
 
 		public override int ProcessHotKey(string hotKeyString)
@@ -1176,7 +1176,7 @@ namespace EdtAnalyzer
 			do
 			{
 				eventStr = "";
-				OnGetNextEegEvent(out eventStr);
+				IRunAnalyzerEvents.OnGetNextEegEvent(out eventStr);
 			} while (eventStr != "");
 		}
 

@@ -436,7 +436,7 @@ namespace EdtAnalyzer {
 			object readyObject = m_objectTrain[m_readyIndex];
 			IScan halfWave = readyObject as IScan;
 
-			if (halfWave.Scan > m_lastExamScan - m_readyAfterScans)
+			if (halfWave.Scan + m_readyAfterScans > m_lastExamScan)
 				return null;
 			m_readyIndex++;
 			return readyObject;
@@ -472,7 +472,7 @@ namespace EdtAnalyzer {
 
 			for (i = m_readyIndex; i >= 0; i--) {
 				IScan halfWave = m_objectTrain[i] as IScan;
-				if (halfWave.Scan < readyScan - m_readyBeforeScans)
+				if (halfWave.Scan + m_readyBeforeScans < readyScan)
 					break;
 			}
 			return m_readyIndex - i;

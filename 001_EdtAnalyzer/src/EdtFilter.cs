@@ -208,9 +208,9 @@ namespace EdtAnalyzer
 
             m_processedData = new double[m_nchanOut];
             m_processedScans = 0;
-            // Detection runs once for every whole second of source samples, not once per step. The
-            // rate is truncated, so 250.7 Hz gives a step of 250 scans.
-            m_scansToProcessOnOneStep = (long)m_dataSampleRate;
+            // Detection runs once for every step of source samples, as the output clock ticks. The
+            // count is truncated, so a 1 s step at 250.7 Hz gives 250 scans.
+            m_scansToProcessOnOneStep = (long)(settings.CurrentProfile.m_wtSettings.stepSec * m_dataSampleRate);
             m_scansToStartProcessing = m_scansToProcessOnOneStep;
             //-- Back ground transport
             double bufferSizeInSec = m_edtAnalyzer.EegBufferSizeInSec;
@@ -246,7 +246,7 @@ namespace EdtAnalyzer
             long bufsz = m_bufferIn.SizeInScans;
             int ichan = 0;
             for (int i = 0; i < m_nchanSrc; i++) {
-                if (m_DataSource.ChannelInfos[i].Selected) {
+                if (m_DataSource.ChannelInfos[i].Selected || m_nchanIn == m_nchanSrc) {
                     // Channels are numbered densely in selection order. That order is what
                     // SetDataChannels uses to match buffer channels to the ChannelEdt array by
                     // index.

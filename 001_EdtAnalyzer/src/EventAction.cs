@@ -127,8 +127,10 @@ namespace EdtAnalyzer {
             if (dialogResult == System.Windows.Forms.DialogResult.OK) {
                 m_SaveToRev = form.SaveToRev;
                 m_WhereToShow = form.WhereToShow;
+                form.Dispose();
                 return true;
             }
+            form.Dispose();
             return false;
         }
     }

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Xml.Serialization;
 using System.Xml;
 using System.Drawing;
+using System.Globalization;
 using FenreLin.BData;
 using Action = FenreLin.BData.Action;
 
@@ -45,9 +46,9 @@ namespace EdtAnalyzer
     {
       get
       {
-        // Writes "value;incl" for an inclusive bound and just "value" otherwise. The number uses
-        // the current culture's format.
-        return m_from.ToString() + (m_from_incl ? ";incl" : "");
+        // Writes "value;incl" for an inclusive bound and just "value" otherwise. The number is
+        // written and read in the invariant format, so a file reads the same in every culture.
+        return m_from.ToString(CultureInfo.InvariantCulture) + (m_from_incl ? ";incl" : "");
       }
 
       set
@@ -57,12 +58,12 @@ namespace EdtAnalyzer
         int i = value.IndexOf(';');
         if (i != -1)
         {
-          m_from = Convert.ToDouble(value.Substring(0, i));
+          m_from = Convert.ToDouble(value.Substring(0, i), CultureInfo.InvariantCulture);
           m_from_incl = (value.Substring(i + 1) == "incl");
         }
         else
         {
-          m_from = Convert.ToDouble(value);
+          m_from = Convert.ToDouble(value, CultureInfo.InvariantCulture);
           m_from_incl = false;
         }
       }
@@ -84,7 +85,7 @@ namespace EdtAnalyzer
     {
       get
       {
-        return m_to.ToString() + (m_to_incl ? ";incl" : "");
+        return m_to.ToString(CultureInfo.InvariantCulture) + (m_to_incl ? ";incl" : "");
       }
 
       set
@@ -92,12 +93,12 @@ namespace EdtAnalyzer
         int i = value.IndexOf(';');
         if (i != -1)
         {
-          m_to = Convert.ToDouble(value.Substring(0, i));
+          m_to = Convert.ToDouble(value.Substring(0, i), CultureInfo.InvariantCulture);
           m_to_incl = (value.Substring(i + 1) == "incl");
         }
         else
         {
-          m_to = Convert.ToDouble(value);
+          m_to = Convert.ToDouble(value, CultureInfo.InvariantCulture);
           m_to_incl = false;
         }
       }
@@ -287,6 +288,7 @@ namespace EdtAnalyzer
     public new object Clone()
     {
       ThresholdSettingsMsec rt_settings = new ThresholdSettingsMsec();
+      rt_settings.unit = this.unit;
       rt_settings.min = this.min;
       rt_settings.max = this.max;
       rt_settings.numberOfSd = this.numberOfSd;
@@ -586,8 +588,8 @@ namespace EdtAnalyzer
 
       clone.Title = this.Title;
       clone.BufferSizeSec = this.BufferSizeSec;
-      clone.YScale = this.YScale;
-      clone.YChannelScale = this.YChannelScale;
+      clone.YScale = (RangeCondition)this.YScale.Clone();
+      clone.YChannelScale = (RangeCondition)this.YChannelScale.Clone();
       clone.DataGraphSettings = this.DataGraphSettings==null ? null : new DataGraphSettings(this.DataGraphSettings);
 
       return clone;

@@ -107,8 +107,10 @@ namespace EdtAnalyzer {
             DialogResult dialogResult = form.ShowDialog();
             if (dialogResult == DialogResult.OK) {
                 m_SoundFileName = form.SoundFileName;
+                form.Dispose();
                 return true;
             }
+            form.Dispose();
             return false;
         }
     }

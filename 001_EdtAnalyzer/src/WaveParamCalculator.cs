@@ -52,9 +52,9 @@ namespace EdtAnalyzer
 		/// </summary>
 		public void SetEndPnt (ulong endPnt)
 		{
-			// The cast to int comes before the modulo, so scans above int range may produce a
-			// negative index.
-			m_endPnt = (int)endPnt % m_dataArray.Length;
+			// The modulo comes before the cast, so scans above int range still give an index in
+			// the buffer.
+			m_endPnt = (int)(endPnt % (ulong)m_dataArray.Length);
 		}
 
 		/// <summary>
@@ -62,7 +62,7 @@ namespace EdtAnalyzer
 		/// </summary>
 		public void SetStartPnt (ulong startPnt)
 		{
-			m_startPnt = (int) startPnt % m_dataArray.Length;
+			m_startPnt = (int)(startPnt % (ulong)m_dataArray.Length);
 		}
 
 		/// <summary>
@@ -70,7 +70,7 @@ namespace EdtAnalyzer
 		/// </summary>
 		public void SetMiddlePnt (ulong middlePnt)
 		{
-			m_middlePnt = (int)middlePnt % m_dataArray.Length;
+			m_middlePnt = (int)(middlePnt % (ulong)m_dataArray.Length);
 		}
 
 		private int m_startPnt;
@@ -166,7 +166,7 @@ namespace EdtAnalyzer
 				// then a linear interpolation adds the fraction. For example, if the values are 30
 				// then 5 and the line is 10, the fraction is (10-30)/(5-30) = 0.8.
 				rightDist = (bottomPnt - m_middlePnt + m_dataArray.Length) % m_dataArray.Length;
-                if (rightDist != 0.0 && bottomVal != topVal)
+                if (bottomVal != topVal)
 				    rightDist += (durationLine - topVal) / (bottomVal - topVal);
 			}
 			// the left duration

@@ -554,7 +554,7 @@ namespace FftAnalyzerB
 
 		public override void HelpClick()
 		{
-			WinApi.StartProcess("wordpad.exe", "FFThelp.rtf", false);
+			WinApi.StartProcess("wordpad.exe", "\"" + GetApplicationDirectory() + "FFThelp.rtf\"", false);
 		}
 
 		#endregion
