@@ -159,7 +159,7 @@ namespace ExamCombiner
                     }
                     // The .bni path is kept so the event correction below can open the moved
                     // slice.
-                    if (Path.GetExtension(newFileName) == ".bni")
+                    if (Path.GetExtension(newFileName).ToLower() == ".bni")
                     {
                         bniNewPath = Path.Combine(rootFolderPath, newFileName);
                     }
@@ -203,11 +203,12 @@ namespace ExamCombiner
         }
 
         /// <summary>
-        /// Only the first match is replaced; if there is no match, src is returned unchanged.
+        /// Only the first match, in any case, is replaced; if there is no match, src is returned
+        /// unchanged.
         /// </summary>
         private static string ReplaceFirst(string src, string what, string to)
         {
-            int where = src.IndexOf(what);
+            int where = src.IndexOf(what, StringComparison.OrdinalIgnoreCase);
             if (where == -1) return src;
             string res = src.Substring(0, where) + to + src.Substring(where + what.Length);
             return res;
