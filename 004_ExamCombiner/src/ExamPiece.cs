@@ -191,6 +191,11 @@ namespace ExamCombiner
                             m_badFilename = bniNewPath;
                         }
                     }
+                    else if (bniNewPath != "")
+                    {
+                        returnException = exception;
+                        m_badFilename = bniNewPath;
+                    }
                 }
                 // The counter goes up even when a move failed, so the numbers stay in step with
                 // the slice order.
