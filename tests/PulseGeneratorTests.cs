@@ -70,6 +70,8 @@ namespace Tests
 			// A battery check every 1.3 s, so one falls in the 1.5 s watched after the stop.
 			settings.LogSettings.NotifyBatteryErrors = true;
 			settings.LogSettings.PollPeriodMsec = 130;
+			// No log path set: the log takes its default name in the exam's folder.
+			settings.LogSettings.LogPath = "";
 			PulseGeneratorAction action = new PulseGeneratorAction("Stimulation", settings);
 			action.Selected = true;
 			List<Reaction> reactions = new List<Reaction>();

@@ -59,10 +59,11 @@ namespace PulseGenPluginB
 			m_PulseGenerator.State.LogEvent +=new LogEventHandler(State_LogEvent);
 			try
 			{
-				// With an exam file, only the file name of LogPath is kept and it is placed in the
-				// exam file's directory. With an empty exam name, the configured path is used as
-				// is.
-				string path = (examFileName != "") ? Path.Combine(Path.GetDirectoryName(examFileName), Path.GetFileName(m_PulseGenerator.Settings.LogSettings.LogPath)) : m_PulseGenerator.Settings.LogSettings.LogPath;
+				// With an exam file, only the file name of LogPath (LOG_FILE_NAME if it has none) is
+				// kept and it is placed in the exam file's directory. With an empty exam name, the
+				// configured path is used as is.
+				string name = Path.GetFileName(m_PulseGenerator.Settings.LogSettings.LogPath);
+				string path = (examFileName != "") ? Path.Combine(Path.GetDirectoryName(examFileName), (name != "") ? name : LOG_FILE_NAME) : m_PulseGenerator.Settings.LogSettings.LogPath;
 				if(path == "")path = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), LOG_FILE_NAME);
 				// The resolved path is written back into the shared settings, so Terminate looks
 				// at the same file.
