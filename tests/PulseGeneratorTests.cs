@@ -168,6 +168,8 @@ namespace Tests
 
 			Assert.True(EditAndClose(action, "buttonOK"));
 			Assert.Equal(5.0, action.Settings.PulseSettings.FreqHz);
+			// The box showed the stored Write log (off), so ticking it turns it on.
+			Assert.True(action.Settings.LogSettings.WriteLog);
 			// Measured 45 against the set 30 microseconds.
 			Assert.Equal(1.5, action.Settings.PulseSettings.CalibrationFactor);
 			Assert.Equal(10.0, before.FreqHz);
@@ -336,8 +338,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Opens the Setup dialog as the Actions page does; a timer types a frequency of 5 Hz and
-		/// a measured width of 45 microseconds, clicks Calibrate, then the given button.
+		/// Opens the Setup dialog as the Actions page does; a timer types a frequency of 5 Hz, ticks
+		/// Write log, types a measured width of 45 microseconds, clicks Calibrate, then the given
+		/// button.
 		/// </summary>
 		private static bool EditAndClose(PulseGeneratorAction action, string button)
 		{
@@ -355,6 +358,7 @@ namespace Tests
 					try
 					{
 						form.Controls.Find("textBoxPulseFreqHz", true)[0].Text = "5";
+						((CheckBox)form.Controls.Find("checkBoxWriteLog", true)[0]).Checked = true;
 						form.Controls.Find("textBoxCalibration", true)[0].Text = "45";
 						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
 					}

@@ -538,6 +538,7 @@ namespace PulseGenPluginB
 			checkBoxPulseErrors.Checked = m_Settings.LogSettings.NotifyPulseErrors;
 			checkBoxBatteryErrors.Checked = m_Settings.LogSettings.NotifyBatteryErrors;
 			checkBoxShowPackets.Checked = m_Settings.LogSettings.ShowPackets;
+			checkBoxWriteLog.Checked = m_Settings.LogSettings.WriteLog;
 
 			// If Type matches neither value, both radio buttons end up unchecked.
 			radioButtonPositiveFirst.Checked = m_Settings.PulseSettings.Type == PulseType.PositiveFirst;
