@@ -170,7 +170,7 @@ namespace Tests
 			Assert.Equal(5.0, action.Settings.PulseSettings.FreqHz);
 			// The box showed the stored Write log (off), so ticking it turns it on.
 			Assert.True(action.Settings.LogSettings.WriteLog);
-			// Measured 45 against the set 30 microseconds.
+			// Measured 45 against the set 30 microseconds; the emptied width box gave no factor.
 			Assert.Equal(1.5, action.Settings.PulseSettings.CalibrationFactor);
 			Assert.Equal(10.0, before.FreqHz);
 		}
@@ -339,8 +339,8 @@ namespace Tests
 
 		/// <summary>
 		/// Opens the Setup dialog as the Actions page does; a timer types a frequency of 5 Hz, ticks
-		/// Write log, types a measured width of 45 microseconds, clicks Calibrate, then the given
-		/// button.
+		/// Write log, clicks Calibrate with the width box emptied (no factor), then with a measured
+		/// width of 45 microseconds, then the given button.
 		/// </summary>
 		private static bool EditAndClose(PulseGeneratorAction action, string button)
 		{
@@ -359,6 +359,9 @@ namespace Tests
 					{
 						form.Controls.Find("textBoxPulseFreqHz", true)[0].Text = "5";
 						((CheckBox)form.Controls.Find("checkBoxWriteLog", true)[0]).Checked = true;
+						form.Controls.Find("textBoxPulseWidthMSec", true)[0].Text = "";
+						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
+						form.Controls.Find("textBoxPulseWidthMSec", true)[0].Text = "30";
 						form.Controls.Find("textBoxCalibration", true)[0].Text = "45";
 						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
 					}

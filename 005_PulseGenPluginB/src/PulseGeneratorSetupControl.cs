@@ -654,7 +654,9 @@ namespace PulseGenPluginB
 		}
 
 		/// <summary>
-		/// A parse failure on the measured width leaves the factor unchanged and raises nothing.
+		/// A parse failure on the measured width, or a set width (an emptied box reads as 0) or
+		/// measured width of zero, leaves the factor unchanged and raises nothing: a factor of
+		/// infinity, NaN or 0 would stay so through every later calibration.
 		/// </summary>
 		private void buttonCalibrate_Click(object sender, System.EventArgs e)
 		{
@@ -662,6 +664,7 @@ namespace PulseGenPluginB
 			try
 			{
 				calibration = double.Parse(textBoxCalibration.Text);
+				if (calibration == 0 || m_Settings.PulseSettings.WidthMicroSec == 0) return;
 				// The new factor is the old one scaled by measured over set width, so calibrations
 				// compound. With width 100 and measured 105, a factor of 1.0 becomes 1.05, and a
 				// second reading of 105 makes it 1.1025.
