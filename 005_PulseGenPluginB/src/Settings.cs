@@ -358,7 +358,8 @@ namespace PulseGenPluginB
 		}
 
 		/// <summary>
-		/// The dialog works on a copy, so Cancel leaves the current settings untouched. On OK the
+		/// The dialog works on a copy, so Cancel leaves the current settings untouched, and is
+		/// disposed once closed, as a modal form is not disposed on its own. On OK the
 		/// groups are replaced by the dialog's objects instead of being copied back, so earlier
 		/// references to the old groups keep the old values.
 		/// </summary>
@@ -371,8 +372,10 @@ namespace PulseGenPluginB
 				this.PortSettings = sForm.Settings.PortSettings;
 				this.PulseSettings = sForm.Settings.PulseSettings;
 				this.TrainSettings = sForm.Settings.TrainSettings;
+				sForm.Dispose();
 				return true;
 			}
+			sForm.Dispose();
 			return false;	
 		}
 	}
