@@ -70,6 +70,8 @@ namespace Tests
 			// A battery check every 1.3 s, so one falls in the 1.5 s watched after the stop.
 			settings.LogSettings.NotifyBatteryErrors = true;
 			settings.LogSettings.PollPeriodMsec = 130;
+			// No log path set: the log takes its default name in the exam's folder.
+			settings.LogSettings.LogPath = "";
 			PulseGeneratorAction action = new PulseGeneratorAction("Stimulation", settings);
 			action.Selected = true;
 			List<Reaction> reactions = new List<Reaction>();
@@ -166,7 +168,9 @@ namespace Tests
 
 			Assert.True(EditAndClose(action, "buttonOK"));
 			Assert.Equal(5.0, action.Settings.PulseSettings.FreqHz);
-			// Measured 45 against the set 30 microseconds.
+			// The box showed the stored Write log (off), so ticking it turns it on.
+			Assert.True(action.Settings.LogSettings.WriteLog);
+			// Measured 45 against the set 30 microseconds; the emptied width box gave no factor.
 			Assert.Equal(1.5, action.Settings.PulseSettings.CalibrationFactor);
 			Assert.Equal(10.0, before.FreqHz);
 		}
@@ -334,8 +338,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Opens the Setup dialog as the Actions page does; a timer types a frequency of 5 Hz and
-		/// a measured width of 45 microseconds, clicks Calibrate, then the given button.
+		/// Opens the Setup dialog as the Actions page does; a timer types a frequency of 5 Hz, ticks
+		/// Write log, clicks Calibrate with the width box emptied (no factor), then with a measured
+		/// width of 45 microseconds, then the given button.
 		/// </summary>
 		private static bool EditAndClose(PulseGeneratorAction action, string button)
 		{
@@ -353,6 +358,10 @@ namespace Tests
 					try
 					{
 						form.Controls.Find("textBoxPulseFreqHz", true)[0].Text = "5";
+						((CheckBox)form.Controls.Find("checkBoxWriteLog", true)[0]).Checked = true;
+						form.Controls.Find("textBoxPulseWidthMSec", true)[0].Text = "";
+						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
+						form.Controls.Find("textBoxPulseWidthMSec", true)[0].Text = "30";
 						form.Controls.Find("textBoxCalibration", true)[0].Text = "45";
 						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
 					}
