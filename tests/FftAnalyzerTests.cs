@@ -265,6 +265,15 @@ namespace Tests
 			Assert.Equal(4, loaded.EpochLengthSec);
 			Assert.False(loaded.AverageWhenResampling);
 			Assert.Equal(m_folder, loaded.SaveResultsFolder);
+
+			// The setup page with the epoch length left at auto: a min frequency of 0.1 Hz takes 10 s.
+			using (FftOptions options = new FftOptions(analyzer))
+			{
+				((ComboBox)BehindTrial.Get(options, "comboBoxEpochLength")).Text = "auto";
+				((ComboBox)BehindTrial.Get(options, "comboBoxMinFreq")).Text = 0.1f.ToString();
+				options.Apply();
+			}
+			Assert.Equal(10, analyzer.FftSettings.EpochLengthSec);
 		}
 
 		[Fact]

@@ -628,9 +628,10 @@ namespace FftAnalyzerB {
 
 			m_analyzer.FftSettings.Ymax = ymax;
 			// An epoch length other than 0 wins; otherwise it is derived from the min frequency as
-			// 1/minFreq, truncated. For example, 0.01 Hz gives 100 s. Any min frequency above 1 Hz
+			// 1/minFreq, rounded to 3 decimals (the float 0.1 gives 9.9999998) and then truncated.
+			// For example, 0.01 Hz gives 100 s and 0.1 Hz 10 s. Any min frequency above 1 Hz
 			// truncates to 0, which is the same as auto.
-			m_analyzer.FftSettings.EpochLengthSec = epochLength!=0 ? epochLength : minFreq!=0 ? (int)(1d/minFreq) : 0;
+			m_analyzer.FftSettings.EpochLengthSec = epochLength!=0 ? epochLength : minFreq!=0 ? (int)Math.Round(1d/minFreq, 3) : 0;
 			m_analyzer.FftSettings.NumberOfPointsInFFT = nPointsFFT;
 			m_analyzer.FftSettings.FreqRangeHz = frequencyRange;
 			try {
