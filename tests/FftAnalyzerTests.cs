@@ -180,6 +180,8 @@ namespace Tests
 		{
 			FftAnalyzer analyzer = new FftAnalyzer();
 			ExamHost host = OpenOnExam(analyzer, false, false, false);
+			// A second fed while nothing is selected is refused; the run below still builds its result.
+			Assert.Equal(0, analyzer.FeedData(3 * 256, new float[3 * 256], 0, 0));
 			host.Selections = "0,512;";
 			analyzer.StartPlayClick();
 			CalcResult result = Result(analyzer);

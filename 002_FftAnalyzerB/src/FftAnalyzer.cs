@@ -354,12 +354,12 @@ namespace FftAnalyzerB
 			// range completes, so the result set is built once per run.
 			if (m_startTime == DateTime.MinValue)
 			{
-				m_startTime = m_examTechInfo.BeginDateTime.AddSeconds(timeSec);
 				List<uint> starts, ends;
 				// With no selection there is nowhere to take the range from, so this buffer is
-				// refused and m_startTime stays set.
+				// refused and m_startTime stays MinValue for the next one.
 				if(ParseSelections(out starts, out ends) == 0)
 					return 0;
+				m_startTime = m_examTechInfo.BeginDateTime.AddSeconds(timeSec);
 
 				m_startScan = starts[0];
 				m_endScan = ends[0];
