@@ -180,6 +180,8 @@ namespace Tests
 		{
 			FftAnalyzer analyzer = new FftAnalyzer();
 			ExamHost host = OpenOnExam(analyzer, false, false, false);
+			// A second fed while nothing is selected is refused; the run below still builds its result.
+			Assert.Equal(0, analyzer.FeedData(3 * 256, new float[3 * 256], 0, 0));
 			host.Selections = "0,512;";
 			analyzer.StartPlayClick();
 			CalcResult result = Result(analyzer);
@@ -265,6 +267,15 @@ namespace Tests
 			Assert.Equal(4, loaded.EpochLengthSec);
 			Assert.False(loaded.AverageWhenResampling);
 			Assert.Equal(m_folder, loaded.SaveResultsFolder);
+
+			// The setup page with the epoch length left at auto: a min frequency of 0.1 Hz takes 10 s.
+			using (FftOptions options = new FftOptions(analyzer))
+			{
+				((ComboBox)BehindTrial.Get(options, "comboBoxEpochLength")).Text = "auto";
+				((ComboBox)BehindTrial.Get(options, "comboBoxMinFreq")).Text = 0.1f.ToString();
+				options.Apply();
+			}
+			Assert.Equal(10, analyzer.FftSettings.EpochLengthSec);
 		}
 
 		[Fact]
