@@ -167,6 +167,11 @@ namespace Tests
 		{
 			FftAnalyzer analyzer = new FftAnalyzer();
 			ExamHost host = OpenOnExam(analyzer);
+			// A step before any run has no range: it selects nothing and keeps the epoch length.
+			int epochLengthSec = analyzer.FftSettings.EpochLengthSec;
+			Assert.Equal(1, analyzer.ProcessHotKey("F9"));
+			Assert.Equal("", host.Selections);
+			Assert.Equal(epochLengthSec, analyzer.FftSettings.EpochLengthSec);
 			host.Position = 512;
 			Assert.Equal(1, analyzer.ProcessHotKey("F10"));
 			Assert.Equal("512,1024;", host.Selections);

@@ -452,12 +452,16 @@ namespace FftAnalyzerB
 						
 			if (RunAnalyzerState == RunAnalyzerState.IDLE)
 			{
-				// tell client to set mode to 'Selections'.
-				OnSetSelectionScans(m_startScan + "," + m_endScan + ";");
+				// tell client to set mode to 'Selections'. A step before any run has no range, so it
+				// selects nothing and keeps the epoch length.
+				if (m_startScan != MAXSCAN)
+				{
+					OnSetSelectionScans(m_startScan + "," + m_endScan + ";");
 
-		        // Epoch length is stored back in whole seconds and truncated. For example, 2600
-		        // scans at 256 Hz give 10 s.
-		        FftSettings.EpochLengthSec = (int)((m_endScan - m_startScan) / m_examTechInfo.sampleRate);
+					// Epoch length is stored back in whole seconds and truncated. For example, 2600
+					// scans at 256 Hz give 10 s.
+					FftSettings.EpochLengthSec = (int)((m_endScan - m_startScan) / m_examTechInfo.sampleRate);
+				}
 
 				if (m_form.EegControl != null)
 					m_form.EegControl.Reset(m_eegBuffer);
