@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Runtime.InteropServices;
 using FenreLin.BData;
 
@@ -57,7 +56,7 @@ namespace EegAnalyzersB
 		{
 			for (int i=0;i<m_nrow; i++) 
 			{
-				DataChannel dc = (DataChannel)((ArrayList)m_eegBuffer.DataChannels)[i];
+				DataChannel dc = m_eegBuffer.DataChannels[i];
 				double yfactor = dc.ChannelInfo.UnitsPerBit;
 				// Window start sits one extract step past the review pointer, then backs up
 				// m_ncol*m_movingAvg samples; e.g. 250 Hz, 0.5 s step, 100 columns, average 2
