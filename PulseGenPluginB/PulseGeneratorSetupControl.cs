@@ -32,9 +32,9 @@ namespace PulseGenPluginB
 		private System.Windows.Forms.Label label1;
 		private System.Windows.Forms.RadioButton radioButtonNegativeFirst;
 		private System.Windows.Forms.RadioButton radioButtonPositiveFirst;
-		private System.Windows.Forms.TextBox textBoxPulseSecondHalfWidthMSec;
+		private System.Windows.Forms.TextBox textBoxPulseSecondHalfWidthMicroSec;
 		private System.Windows.Forms.Label label3;
-		private System.Windows.Forms.TextBox textBoxPulseWidthMSec;
+		private System.Windows.Forms.TextBox textBoxPulseWidthMicroSec;
 		private System.Windows.Forms.Label label2;
 		private System.Windows.Forms.CheckBox checkBoxWriteLog;
 		private System.Windows.Forms.Button buttonBrowseLog;
@@ -148,9 +148,9 @@ namespace PulseGenPluginB
 			this.label1 = new System.Windows.Forms.Label();
 			this.radioButtonNegativeFirst = new System.Windows.Forms.RadioButton();
 			this.radioButtonPositiveFirst = new System.Windows.Forms.RadioButton();
-			this.textBoxPulseSecondHalfWidthMSec = new System.Windows.Forms.TextBox();
+			this.textBoxPulseSecondHalfWidthMicroSec = new System.Windows.Forms.TextBox();
 			this.label3 = new System.Windows.Forms.Label();
-			this.textBoxPulseWidthMSec = new System.Windows.Forms.TextBox();
+			this.textBoxPulseWidthMicroSec = new System.Windows.Forms.TextBox();
 			this.label2 = new System.Windows.Forms.Label();
 			this.saveFileDialog = new System.Windows.Forms.SaveFileDialog();
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
@@ -347,9 +347,9 @@ namespace PulseGenPluginB
 			this.groupBoxPulsePacket.Controls.Add(this.label1);
 			this.groupBoxPulsePacket.Controls.Add(this.radioButtonNegativeFirst);
 			this.groupBoxPulsePacket.Controls.Add(this.radioButtonPositiveFirst);
-			this.groupBoxPulsePacket.Controls.Add(this.textBoxPulseSecondHalfWidthMSec);
+			this.groupBoxPulsePacket.Controls.Add(this.textBoxPulseSecondHalfWidthMicroSec);
 			this.groupBoxPulsePacket.Controls.Add(this.label3);
-			this.groupBoxPulsePacket.Controls.Add(this.textBoxPulseWidthMSec);
+			this.groupBoxPulsePacket.Controls.Add(this.textBoxPulseWidthMicroSec);
 			this.groupBoxPulsePacket.Controls.Add(this.label2);
 			this.groupBoxPulsePacket.Location = new System.Drawing.Point(9, 7);
 			this.groupBoxPulsePacket.Name = "groupBoxPulsePacket";
@@ -431,15 +431,15 @@ namespace PulseGenPluginB
 			this.radioButtonPositiveFirst.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			this.radioButtonPositiveFirst.CheckedChanged += new System.EventHandler(this.radioButtonPositiveFirst_CheckedChanged);
 			// 
-			// textBoxPulseSecondHalfWidthMSec
+			// textBoxPulseSecondHalfWidthMicroSec
 			// 
-			this.textBoxPulseSecondHalfWidthMSec.Location = new System.Drawing.Point(148, 70);
-			this.textBoxPulseSecondHalfWidthMSec.Name = "textBoxPulseSecondHalfWidthMSec";
-			this.textBoxPulseSecondHalfWidthMSec.Size = new System.Drawing.Size(64, 20);
-			this.textBoxPulseSecondHalfWidthMSec.TabIndex = 20;
-			this.textBoxPulseSecondHalfWidthMSec.Text = "";
-			this.toolTip.SetToolTip(this.textBoxPulseSecondHalfWidthMSec, "Width of pulse second half");
-			this.textBoxPulseSecondHalfWidthMSec.TextChanged += new System.EventHandler(this.textBoxPulseSecondHalfWidthMSec_TextChanged);
+			this.textBoxPulseSecondHalfWidthMicroSec.Location = new System.Drawing.Point(148, 70);
+			this.textBoxPulseSecondHalfWidthMicroSec.Name = "textBoxPulseSecondHalfWidthMicroSec";
+			this.textBoxPulseSecondHalfWidthMicroSec.Size = new System.Drawing.Size(64, 20);
+			this.textBoxPulseSecondHalfWidthMicroSec.TabIndex = 20;
+			this.textBoxPulseSecondHalfWidthMicroSec.Text = "";
+			this.toolTip.SetToolTip(this.textBoxPulseSecondHalfWidthMicroSec, "Width of pulse second half");
+			this.textBoxPulseSecondHalfWidthMicroSec.TextChanged += new System.EventHandler(this.textBoxPulseSecondHalfWidthMicroSec_TextChanged);
 			// 
 			// label3
 			// 
@@ -451,15 +451,15 @@ namespace PulseGenPluginB
 			this.label3.Text = "2nd half width (uSec):";
 			this.label3.TextAlign = System.Drawing.ContentAlignment.MiddleRight;
 			// 
-			// textBoxPulseWidthMSec
+			// textBoxPulseWidthMicroSec
 			// 
-			this.textBoxPulseWidthMSec.Location = new System.Drawing.Point(148, 46);
-			this.textBoxPulseWidthMSec.Name = "textBoxPulseWidthMSec";
-			this.textBoxPulseWidthMSec.Size = new System.Drawing.Size(64, 20);
-			this.textBoxPulseWidthMSec.TabIndex = 18;
-			this.textBoxPulseWidthMSec.Text = "";
-			this.toolTip.SetToolTip(this.textBoxPulseWidthMSec, "Whole pulse width");
-			this.textBoxPulseWidthMSec.TextChanged += new System.EventHandler(this.textBoxPulseWidthMicroSec_TextChanged);
+			this.textBoxPulseWidthMicroSec.Location = new System.Drawing.Point(148, 46);
+			this.textBoxPulseWidthMicroSec.Name = "textBoxPulseWidthMicroSec";
+			this.textBoxPulseWidthMicroSec.Size = new System.Drawing.Size(64, 20);
+			this.textBoxPulseWidthMicroSec.TabIndex = 18;
+			this.textBoxPulseWidthMicroSec.Text = "";
+			this.toolTip.SetToolTip(this.textBoxPulseWidthMicroSec, "Whole pulse width");
+			this.textBoxPulseWidthMicroSec.TextChanged += new System.EventHandler(this.textBoxPulseWidthMicroSec_TextChanged);
 			// 
 			// label2
 			// 
@@ -544,11 +544,11 @@ namespace PulseGenPluginB
 			radioButtonPositiveFirst.Checked = m_Settings.PulseSettings.Type == PulseType.PositiveFirst;
 			radioButtonNegativeFirst.Checked = m_Settings.PulseSettings.Type == PulseType.NegativeFirst;
 			textBoxPulseFreqHz.Text = m_Settings.PulseSettings.FreqHz.ToString();
-			textBoxPulseWidthMSec.Text = m_Settings.PulseSettings.WidthMicroSec.ToString();
-			textBoxPulseSecondHalfWidthMSec.Text = m_Settings.PulseSettings.SecondHalfWidthMicroSec.ToString();
+			textBoxPulseWidthMicroSec.Text = m_Settings.PulseSettings.WidthMicroSec.ToString();
+			textBoxPulseSecondHalfWidthMicroSec.Text = m_Settings.PulseSettings.SecondHalfWidthMicroSec.ToString();
 			// The box is prefilled with the set width, so Calibrate without editing gives a factor
 			// of 1.
-			textBoxCalibration.Text = textBoxPulseWidthMSec.Text;
+			textBoxCalibration.Text = textBoxPulseWidthMicroSec.Text;
 			// With "#.######", values under 1 show with no leading zero (0.5 as ".5"), zero shows
 			// as empty text, and at most six decimals are kept.
 			labelCalibrationFactor.Text = m_Settings.PulseSettings.CalibrationFactor.ToString("#.######");
@@ -628,7 +628,7 @@ namespace PulseGenPluginB
 			m_Settings.PulseSettings.WidthMicroSec = 0;
 			try
 			{
-				m_Settings.PulseSettings.WidthMicroSec = double.Parse(textBoxPulseWidthMSec.Text);
+				m_Settings.PulseSettings.WidthMicroSec = double.Parse(textBoxPulseWidthMicroSec.Text);
 				if (SettingsChanged != null)
 					SettingsChanged(sender, e);
 			}
@@ -638,12 +638,12 @@ namespace PulseGenPluginB
 			}
 		}
 
-		private void textBoxPulseSecondHalfWidthMSec_TextChanged(object sender, System.EventArgs e)
+		private void textBoxPulseSecondHalfWidthMicroSec_TextChanged(object sender, System.EventArgs e)
 		{
 			m_Settings.PulseSettings.SecondHalfWidthMicroSec = 0;
 			try
 			{
-				m_Settings.PulseSettings.SecondHalfWidthMicroSec = double.Parse(textBoxPulseSecondHalfWidthMSec.Text);
+				m_Settings.PulseSettings.SecondHalfWidthMicroSec = double.Parse(textBoxPulseSecondHalfWidthMicroSec.Text);
 				if (SettingsChanged != null)
 					SettingsChanged(sender, e);
 			}

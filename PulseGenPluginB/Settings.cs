@@ -112,8 +112,8 @@ namespace PulseGenPluginB
 		private string m_Name = "Pos 10-30";
 		private double m_FreqHz = 10.0; // PPS
 		private PulseType m_Type; 
-		private double m_WidthMSec = 30.0; // mcsec
-		private double m_SecondHalfWidthMSec;
+		private double m_WidthMicroSec = 30.0; // mcsec
+		private double m_SecondHalfWidthMicroSec;
 		private double m_CalibrationFactor = 1.0;
 
 		public PulseType Type 
@@ -136,14 +136,14 @@ namespace PulseGenPluginB
 		
 		public double WidthMicroSec 
 		{
-			get {return m_WidthMSec;}
-			set {m_WidthMSec = value;}
+			get {return m_WidthMicroSec;}
+			set {m_WidthMicroSec = value;}
 		}
 
 		public double SecondHalfWidthMicroSec 
 		{
-			get {return m_SecondHalfWidthMSec;}
-			set {m_SecondHalfWidthMSec = value;}
+			get {return m_SecondHalfWidthMicroSec;}
+			set {m_SecondHalfWidthMicroSec = value;}
 		}
 
 		public double CalibrationFactor 

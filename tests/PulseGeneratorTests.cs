@@ -359,9 +359,9 @@ namespace Tests
 					{
 						form.Controls.Find("textBoxPulseFreqHz", true)[0].Text = "5";
 						((CheckBox)form.Controls.Find("checkBoxWriteLog", true)[0]).Checked = true;
-						form.Controls.Find("textBoxPulseWidthMSec", true)[0].Text = "";
+						form.Controls.Find("textBoxPulseWidthMicroSec", true)[0].Text = "";
 						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
-						form.Controls.Find("textBoxPulseWidthMSec", true)[0].Text = "30";
+						form.Controls.Find("textBoxPulseWidthMicroSec", true)[0].Text = "30";
 						form.Controls.Find("textBoxCalibration", true)[0].Text = "45";
 						((Button)form.Controls.Find("buttonCalibrate", true)[0]).PerformClick();
 					}
