@@ -12,12 +12,12 @@ namespace PulseGenPluginB
 	public class PortSettings
 	{
 		private string m_Name = "DSI 2300";
-		private short  m_PortReg = 888;
-		private short  m_LowLevel = 5;
-		private short  m_HighLevel = 7;
-		private short  m_BaseLevel = 1;
-		private short  m_PulseError  = 8;
-		private short  m_BatteryOK   = 72;
+		private short  m_PortReg = LPT1_DATA_REG;
+		private short  m_LowLevel = GATE_ON + GATE_PULSE;
+		private short  m_HighLevel = GATE_ON + GATE_POS + GATE_PULSE;
+		private short  m_BaseLevel = GATE_ON;
+		private short  m_PulseError  = OUTPUT_ERROR_BIT;
+		private short  m_BatteryOK   = BATTERY_OK_BIT + OUTPUT_ERROR_BIT;
 
 		public string Name 
 		{
@@ -110,9 +110,9 @@ namespace PulseGenPluginB
 	public class PulseSettings
 	{
 		private string m_Name = "Pos 10-30";
-		private double m_FreqHz = 10.0; // PPS
+		private double m_FreqHz = FREQ_HZ; // PPS
 		private PulseType m_Type; 
-		private double m_WidthMicroSec = 30.0; // mcsec
+		private double m_WidthMicroSec = PULSE_WIDTH_MCSEC; // mcsec
 		private double m_SecondHalfWidthMicroSec;
 		private double m_CalibrationFactor = 1.0;
 
