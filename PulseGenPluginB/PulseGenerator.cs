@@ -563,7 +563,7 @@ namespace PulseGenPluginB
 			t2 = state.Settings.PulseSettings.SecondHalfWidthMicroSec / calibrationFactor;
 			// FreqHz == 0 means one pulse per ON period, so the gap becomes the whole on time
 			// minus the pulse width.
-			isContinuous = (state.Settings.PulseSettings.FreqHz == 0) ? true : false;
+			isContinuous = state.Settings.PulseSettings.FreqHz == 0;
 			timerInterval = (isContinuous) ? 
 				(state.Settings.TrainSettings.OnTimeSec * 1000000 - 
 				state.Settings.PulseSettings.WidthMicroSec) :
