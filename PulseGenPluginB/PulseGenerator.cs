@@ -114,26 +114,26 @@ namespace PulseGenPluginB
 			double dTweek)
 		{ 
 			// Adjust the loop count by the % error.
-			double d1;
+			double dLoopCount;
 			double dLoopPerPercentError;
 
-			d1 = m_nLoopCountPerMicroSecond;
-			dLoopPerPercentError = d1 / 100;
+			dLoopCount = m_nLoopCountPerMicroSecond;
+			dLoopPerPercentError = dLoopCount / 100;
 
 			// For any error below 100% the count is reduced in proportion to the error, so a
 			// positive error (too slow) shrinks it and a negative one grows it.
 			if(dTweek < 100.0) 
 			{
-				d1 -= (dLoopPerPercentError * dTweek);
+				dLoopCount -= (dLoopPerPercentError * dTweek);
 			}
 			else 
 			{
-				d1 /= (1 + dTweek / 100);
+				dLoopCount /= (1 + dTweek / 100);
 			}
 
 			// Truncation to long means a very small loop count can settle at zero, after which
 			// every MicroDelay returns at once.
-			m_nLoopCountPerMicroSecond = (long)d1;
+			m_nLoopCountPerMicroSecond = (long)dLoopCount;
 			return m_nLoopCountPerMicroSecond;
 		}
 
@@ -329,11 +329,11 @@ namespace PulseGenPluginB
 			// Starts the pulse packet duration timer, on a fresh state like the train timer.
 			state.OnTimerState = new TimerState();
 				
-			long l = (long)(state.Settings.TrainSettings.OnTimeSec * 1000);
+			long ltimeout = (long)(state.Settings.TrainSettings.OnTimeSec * 1000);
 			state.OnTimerState.tmr = new System.Threading.Timer(
 				new System.Threading.TimerCallback(OnTimerCallBack), 
 				state.OnTimerState, 
-				l, 
+				ltimeout, 
 				-1);
 
 			if(state.Settings.LogSettings.ShowPackets)
