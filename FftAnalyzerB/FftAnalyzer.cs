@@ -378,7 +378,7 @@ namespace FftAnalyzerB
 				
 				// A real FFT of N points yields N/2+1 frequency bins. For example, 512 points give
 				// 257 bins.
-				int nCalcFreq = (int)(m_csaDataMatrix.NumberOfPointsInFFT / 2 + 1);
+				int nCalcFreq = m_csaDataMatrix.NumberOfPointsInFFT / 2 + 1;
 				// The result "sample rate" is bins per Hz of the displayed range, so each
 				// channel's x axis is in Hz. For example, 257 bins over a 50 Hz range give 5.14.
 				double sampleRateCalc = (double)nCalcFreq / m_csaDataMatrix.FreqRangeHz;
@@ -482,8 +482,7 @@ namespace FftAnalyzerB
 					// file's own data info.
 					if (index != -1)
 					{
-						double sampleRateOriginal = eegDataInfo.GetSampleRateForChannel(index);
-						dci.SampleRateOriginal = sampleRateOriginal;
+						dci.SampleRateOriginal = eegDataInfo.GetSampleRateForChannel(index);
 					}
 					channelInfos[i] = dci;
 				}
@@ -547,7 +546,6 @@ namespace FftAnalyzerB
 		{
 			// Expects a comma in actionStr. Without one, IndexOf returns -1 and Substring throws.
 			string type = actionStr.Substring(0, actionStr.IndexOf(","));
-			string options = actionStr.Substring(actionStr.IndexOf(","));
 
 			if (type.CompareTo("Run FFT") == 0)
 			{
