@@ -97,10 +97,9 @@ namespace FftAnalyzerB
 			m_CalculatorsContainer = new CalculatorsContainer();
 			m_CalculatorsContainer.DataGraph.ControlsContainerVisible = false;
 
-			FftCalculator myFftCalculator;
-			myFftCalculator = new FftCalculator(m_CalculatorsContainer, m_analyzer);
-			myFftCalculator.Title = "Power Spectrum";
-			m_CalculatorsContainer.AddCalculator(myFftCalculator);
+			FftCalculator fftCalculator = new FftCalculator(m_CalculatorsContainer, m_analyzer);
+			fftCalculator.Title = "Power Spectrum";
+			m_CalculatorsContainer.AddCalculator(fftCalculator);
 
 			m_CalculatorsContainer.Dock = DockStyle.Fill;
 			panelFft.Controls.Add(m_CalculatorsContainer);
