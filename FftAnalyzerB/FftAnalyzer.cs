@@ -345,7 +345,6 @@ namespace FftAnalyzerB
 			// by Nchan. For example, 19 channels and 3800 elements give 200 scans. Any remainder
 			// is dropped.
 			uint nScans = (uint) (numberOfArrayElements / m_examTechInfo.Nchan);
-			float sampleRate = ExamTechInfo.sampleRate;
             FftCalculator fft = m_form.CalculatorsContainer.Calculators[0] as FftCalculator;
 			if (fft == null)
 				return 0;
