@@ -215,8 +215,7 @@ namespace ExamCombiner
         {
             int where = src.IndexOf(what, StringComparison.OrdinalIgnoreCase);
             if (where == -1) return src;
-            string res = src.Substring(0, where) + to + src.Substring(where + what.Length);
-            return res;
+            return src.Substring(0, where) + to + src.Substring(where + what.Length);
         }
 
         /// <summary>
