@@ -349,8 +349,7 @@ namespace EdtAnalyzer
 			if (retVal == 0)
 				return retVal;
 
-			double speed = this.GetSpeed(m_scansAnalyzed);
-			m_speed = speed;
+			m_speed = this.GetSpeed(m_scansAnalyzed);
 
 			return retVal;
 		}
@@ -461,7 +460,7 @@ namespace EdtAnalyzer
 						}
 						// One step feeds epochsPerSecond epochs, that is about one second of EEG.
 						// The tech info is fetched lazily on the first step.
-						PlayEeg((int) m_examTechInfo.epochsPerSecond, (short)FeedModes.all, true);
+						PlayEeg(m_examTechInfo.epochsPerSecond, (short)FeedModes.all, true);
 					}
 				}
 			}
@@ -533,7 +532,6 @@ namespace EdtAnalyzer
             // matched exactly against the strings registered with OnSetActionsList in
             // OpenAnalyzer.
             string actionName = actionStr.Substring(0, actionStr.IndexOf(","));
-            string actionParms = actionStr.Substring(actionStr.IndexOf(","));
             if (actionName.CompareTo("Run Spike and Seizure detection") == 0)
                 RunClick();
             else if (actionName.CompareTo("Step Spike and Seizure detection") == 0)
@@ -788,7 +786,7 @@ namespace EdtAnalyzer
 			sNode.MenuType = ContextMenuType.Created;
 			for (int i = 0; i < edtProfile.m_spikes.Count; i++)
 			{
-				spikeSettings = (SpikeSettings) edtProfile.m_spikes[i];
+				spikeSettings = edtProfile.m_spikes[i];
 				spikeOptions = new SpikeOptions(spikeSettings);
 				seNode = new OptionsNode(spikeOptions);
 				seNode.LabelEdit = true;
@@ -801,7 +799,7 @@ namespace EdtAnalyzer
 			sNode.MenuType = ContextMenuType.Created;
 			for (int i = 0; i < edtProfile.m_seizures.Count; i++)
 			{
-				seizureSettings = (SeizureSettings) edtProfile.m_seizures[i];
+				seizureSettings = edtProfile.m_seizures[i];
 				seizureOptions = new SeizureOptions(seizureSettings);
 				sesNode = new OptionsNode(seizureOptions);
 				sesNode.LabelEdit = true;
@@ -951,7 +949,6 @@ namespace EdtAnalyzer
 
 		private void CloseWriters()
 		{
-			EdtProfile profile = m_edtSettings.CurrentProfile;
 			EdtDataWriter edtWriter = ExamComponent.Analyzer.AnalWriter as EdtDataWriter;
 			if (edtWriter != null)
 				edtWriter.Close();
@@ -991,8 +988,7 @@ namespace EdtAnalyzer
 						writer.Close();
 					}
 					extension = "SpikeMatches";
-					string path = "";
-					path = folder + @"\" + extension + @"\";
+					string path = folder + @"\" + extension + @"\";
 					writer.DataFormatInfo.IncludeTimeWithEachScan =
 						FenreLin.BData.DataFormatInfo.IncludeTimeWithEachScanMode.TimeNever;
 					// open file
