@@ -26,7 +26,7 @@ namespace EdtAnalyzer {
         public override Action CreateCopy() {
             // Settings are deep copied, so editing the copy's dialog never changes the source. A
             // null Settings stays null.
-            BeepSettings bs = (Settings == null) ? null : (BeepSettings)Settings.CreateCopy();
+            BeepSettings bs = (Settings == null) ? null : Settings.CreateCopy();
             BeepAction action = new BeepAction(TypeName, bs);
             action.Selected = this.Selected;
             return action;

@@ -129,7 +129,7 @@ namespace EdtAnalyzer {
 		}
 
 		public EdtProfile GetProfileAt(int index) {
-			return (EdtProfile)m_profiles[index];
+			return m_profiles[index];
 		}
 
 		public void AddProfile(EdtProfile edtProfile) {
@@ -138,7 +138,7 @@ namespace EdtAnalyzer {
 
 		public bool ReplaceProfile(EdtProfile edtProfile) {
 			for (int i = 0; i < m_profiles.Count; i++) {
-				EdtProfile profile = (EdtProfile)m_profiles[i];
+				EdtProfile profile = m_profiles[i];
 				if (profile.m_name == edtProfile.m_name) {
 					m_profiles[i] = edtProfile;
 					return true;
@@ -296,7 +296,7 @@ namespace EdtAnalyzer {
 
 			settings.Actions = new List<FenreLin.BData.Action>();
 			foreach(FenreLin.BData.Action action in m_actions) {
-				settings.Actions.Add((FenreLin.BData.Action)action.CreateCopy());
+				settings.Actions.Add(action.CreateCopy());
 			}
 			settings.EventTypes = new List<EventType>();
 			foreach(EventType eventType in m_eventTypes) {

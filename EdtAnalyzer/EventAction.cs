@@ -22,7 +22,7 @@ namespace EdtAnalyzer {
         }
 
         public override Action CreateCopy() {
-            EventSettings es = (Settings == null) ? null : (EventSettings)Settings.CreateCopy();
+            EventSettings es = (Settings == null) ? null : Settings.CreateCopy();
             EventAction action = new EventAction(TypeName, es);
             action.Selected = this.Selected;
             return action;

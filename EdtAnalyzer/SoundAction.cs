@@ -27,7 +27,7 @@ namespace EdtAnalyzer {
         public override Action CreateCopy() {
             // The file name and flags are copied into a new SoundSettings, so the copy never
             // shares state with the source.
-            SoundSettings ss = (Settings == null) ? null : (SoundSettings)Settings.CreateCopy();
+            SoundSettings ss = (Settings == null) ? null : Settings.CreateCopy();
             SoundAction action = new SoundAction(TypeName, ss);
             action.Selected = this.Selected;
             return action;
