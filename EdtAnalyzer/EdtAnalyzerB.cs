@@ -613,9 +613,9 @@ namespace EdtAnalyzer {
 			this.graphPanel.RightToLeft = System.Windows.Forms.RightToLeft.No;
 			this.graphPanel.Size = new System.Drawing.Size(784, 352);
 			this.graphPanel.TabIndex = 4;
-			this.graphPanel.Resize += new System.EventHandler(this.eventsPanel_SizeChanged);
-			this.graphPanel.Paint += new System.Windows.Forms.PaintEventHandler(this.eventsPanel_Paint);
-			this.graphPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.eventsPanel_MouseUp);
+			this.graphPanel.Resize += new System.EventHandler(this.graphPanel_SizeChanged);
+			this.graphPanel.Paint += new System.Windows.Forms.PaintEventHandler(this.graphPanel_Paint);
+			this.graphPanel.MouseUp += new System.Windows.Forms.MouseEventHandler(this.graphPanel_MouseUp);
 				// 
 				// listViewOutput
 				// 
@@ -721,11 +721,10 @@ namespace EdtAnalyzer {
 			m_edtAnalyzer.ScreenEegSizeChanged(eegPanel);
 		}
 
-		private void eventsPanel_SizeChanged(object sender, System.EventArgs e) {
-			Panel panel = (Panel)sender;
+		private void graphPanel_SizeChanged(object sender, System.EventArgs e) {
 		}
 
-		private void eventsPanel_Paint(object sender, PaintEventArgs e) {
+		private void graphPanel_Paint(object sender, PaintEventArgs e) {
 		}
 
 		private void EdtForm_Activated(object sender, System.EventArgs e) {
@@ -749,7 +748,7 @@ namespace EdtAnalyzer {
 		/// A left click creates an event while analysis runs, and requests events otherwise. A
 		/// right click deletes events.
 		/// </summary>
-		private void eventsPanel_MouseUp(object sender, MouseEventArgs e) {
+		private void graphPanel_MouseUp(object sender, MouseEventArgs e) {
 			if (e.Button == MouseButtons.Left) {
 				if (m_edtAnalyzer.RunAnalyzerState == RunAnalyzerState.Analyzing) {
 					m_edtAnalyzer.GenerateEdtEvent();

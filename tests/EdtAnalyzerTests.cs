@@ -442,16 +442,16 @@ namespace Tests
 			EdtForm form = (EdtForm)BehindTrial.Get(m_analyzer, "m_edtForm");
 
 			m_analyzer.StartAnalyzer();
-			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+			BehindTrial.Call(form, "graphPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
 			m_analyzer.StopAnalyzer();
 
 			Assert.Equal("C3", Value(Events("Seizure")[0], "chName"));
-			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
+			BehindTrial.Call(form, "graphPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Right, 1, 10, 10, 0));
 			Assert.Empty(m_host.Events);
 
 			// A left click while stopped asks for the host's events; a host that gives none is no fault.
 			BehindTrial.Set(m_analyzer, "OnGetNextEegEvent", null);
-			BehindTrial.Call(form, "eventsPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+			BehindTrial.Call(form, "graphPanel_MouseUp", form.GraphPanel, new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
 		}
 	}
 }
