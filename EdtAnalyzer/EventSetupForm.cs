@@ -37,11 +37,11 @@ namespace EdtAnalyzer {
             get { return m_whereToShow; }
             set { 
                 m_whereToShow = value;
-                checkBoxShowOnEegPane.Checked = ((m_whereToShow & WhereToShowEnum.OnEegPane) == 0 ? false : true);
-                checkBoxShowOnEventList.Checked = ((m_whereToShow & WhereToShowEnum.OnEventList) == 0 ? false : true);
-                checkBoxShowOnEventPane.Checked = ((m_whereToShow & WhereToShowEnum.OnEventPane) == 0 ? false : true);
-                checkBoxShowBalloon.Checked = ((m_whereToShow & WhereToShowEnum.OnBalloon) == 0 ? false : true);
-                checkBoxOverrideFilters.Checked = ((m_whereToShow & WhereToShowEnum.OverrideFilters) == 0 ? false : true);
+                checkBoxShowOnEegPane.Checked = (m_whereToShow & WhereToShowEnum.OnEegPane) != 0;
+                checkBoxShowOnEventList.Checked = (m_whereToShow & WhereToShowEnum.OnEventList) != 0;
+                checkBoxShowOnEventPane.Checked = (m_whereToShow & WhereToShowEnum.OnEventPane) != 0;
+                checkBoxShowBalloon.Checked = (m_whereToShow & WhereToShowEnum.OnBalloon) != 0;
+                checkBoxOverrideFilters.Checked = (m_whereToShow & WhereToShowEnum.OverrideFilters) != 0;
             }
         }
 
