@@ -30,7 +30,7 @@ namespace EdtAnalyzer
 		private RadioButton UserSelectedRadioButton;
 		private Label label3;
 		private GroupBox groupBox3;
-		private ColumnHeader columnHeaderCnannel;
+		private ColumnHeader columnHeaderChannel;
 		private ListView listViewCurrentBackgrounds;
 		private ColumnHeader columnHeaderBackgroundUV;
 		private ColumnHeader columnHeaderWavesDetected;
@@ -92,7 +92,7 @@ namespace EdtAnalyzer
 			this.label3 = new System.Windows.Forms.Label();
 			this.groupBox3 = new System.Windows.Forms.GroupBox();
 			this.listViewCurrentBackgrounds = new System.Windows.Forms.ListView();
-			this.columnHeaderCnannel = new System.Windows.Forms.ColumnHeader();
+			this.columnHeaderChannel = new System.Windows.Forms.ColumnHeader();
 			this.columnHeaderBackgroundUV = new System.Windows.Forms.ColumnHeader();
 			this.columnHeaderBackgroundMsec = new System.Windows.Forms.ColumnHeader();
 			this.columnHeaderWavesDetected = new System.Windows.Forms.ColumnHeader();
@@ -224,7 +224,7 @@ namespace EdtAnalyzer
 			// listViewCurrentBackgrounds
 			// 
 			this.listViewCurrentBackgrounds.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-            this.columnHeaderCnannel,
+            this.columnHeaderChannel,
             this.columnHeaderBackgroundUV,
             this.columnHeaderBackgroundMsec,
             this.columnHeaderWavesDetected});
@@ -237,10 +237,10 @@ namespace EdtAnalyzer
 			this.listViewCurrentBackgrounds.UseCompatibleStateImageBehavior = false;
 			this.listViewCurrentBackgrounds.View = System.Windows.Forms.View.Details;
 			// 
-			// columnHeaderCnannel
+			// columnHeaderChannel
 			// 
-			this.columnHeaderCnannel.Text = "Channel";
-			this.columnHeaderCnannel.Width = 66;
+			this.columnHeaderChannel.Text = "Channel";
+			this.columnHeaderChannel.Width = 66;
 			// 
 			// columnHeaderBackgroundUV
 			// 
@@ -419,9 +419,8 @@ namespace EdtAnalyzer
 					{
 						// number of waves has to be same in all computations (INITIAL_NUMBER_OF_WAVES_IN_PARAM)
 						double bgUV = ( bgWT.m_ampSum / bgWT.m_numberOfWaves ) * ce.DataChannel.ChannelInfo.UnitsPerBit;
-						// Example: a duration sum of 1200 over 10 waves gives 120 msec; if the
-						// sums are integer types the fraction is dropped before the cast.
-						double bgMSec = (double)( bgWT.m_durSum / bgWT.m_numberOfWaves );
+						// Example: a duration sum of 1200 over 10 waves gives 120 msec.
+						double bgMSec = bgWT.m_durSum / bgWT.m_numberOfWaves;
 						// The format "###.###" prints an empty string for zero and drops trailing
 						// zeros, so 0.5 shows as ".5".
 						listViewCurrentBackgrounds.Items.Add( new ListViewItem(new string[] { channelName, bgUV.ToString("###.###"), bgMSec.ToString("###.###"), bgWT.m_numberOfWaves.ToString() } ) );
