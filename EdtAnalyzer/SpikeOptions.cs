@@ -642,9 +642,9 @@ namespace EdtAnalyzer
 			// The counter only grows and lives on this panel, so panels created from different
 			// instances can repeat a name.
 			m_templateNameCount++;
-			String slotNumber = m_templateName + m_templateNameCount;
+			String name = m_templateName + m_templateNameCount;
 
-			UserControl spikeOptions = new SpikeOptions(new SpikeSettings(slotNumber));
+			UserControl spikeOptions = new SpikeOptions(new SpikeSettings(name));
 
 			return new OptionsNode(spikeOptions);
 		}
