@@ -158,14 +158,14 @@ namespace EdtAnalyzer
                 {
                     foundPnt = pnt;
                 }
-                int bottomPnt = (foundPnt - 1 + m_dataArray.Length) % m_dataArray.Length;
-                int topPnt = foundPnt;
-                double topVal = sign * m_dataArray[bottomPnt];
-                double bottomVal = sign * m_dataArray[topPnt];
+                int topPnt = (foundPnt - 1 + m_dataArray.Length) % m_dataArray.Length;
+                int bottomPnt = foundPnt;
+                double topVal = sign * m_dataArray[topPnt];
+                double bottomVal = sign * m_dataArray[bottomPnt];
 				// The whole-sample distance is counted to the sample just before the crossing,
 				// then a linear interpolation adds the fraction. For example, if the values are 30
 				// then 5 and the line is 10, the fraction is (10-30)/(5-30) = 0.8.
-				rightDist = (bottomPnt - m_middlePnt + m_dataArray.Length) % m_dataArray.Length;
+				rightDist = (topPnt - m_middlePnt + m_dataArray.Length) % m_dataArray.Length;
                 if (bottomVal != topVal)
 				    rightDist += (durationLine - topVal) / (bottomVal - topVal);
 			}
@@ -188,14 +188,14 @@ namespace EdtAnalyzer
                 {
                     foundPnt = pnt;
                 }
-                int topPnt = foundPnt;
-                int bottomPnt = (topPnt + 1) % m_dataArray.Length;
-                double topVal = sign * m_dataArray[bottomPnt];
-                double bottomVal = sign * m_dataArray[topPnt];
+                int bottomPnt = foundPnt;
+                int topPnt = (bottomPnt + 1) % m_dataArray.Length;
+                double topVal = sign * m_dataArray[topPnt];
+                double bottomVal = sign * m_dataArray[bottomPnt];
 				// This mirrors the right side by walking backward. The fraction is subtracted
 				// because the interpolation runs from the sample after the crossing toward the
 				// peak.
-				leftDist = (m_middlePnt - topPnt + m_dataArray.Length) % m_dataArray.Length;
+				leftDist = (m_middlePnt - bottomPnt + m_dataArray.Length) % m_dataArray.Length;
                 if (leftDist != 0.0 && topVal != bottomVal)
 				    leftDist -= (durationLine - bottomVal) / (topVal - bottomVal);
 			}
