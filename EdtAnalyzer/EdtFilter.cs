@@ -149,7 +149,7 @@ namespace EdtAnalyzer
             m_dataSampleInEpochMaxOutput = (long)Math.Ceiling(settings.CurrentProfile.m_wtSettings.stepSec * m_dataSampleRate);
             // This equals the source rate only when the step holds a whole number of samples.
             // Otherwise the rounding up in the previous line makes it slightly higher.
-            m_resampledDataSampleRate = ((double)m_dataSampleInEpochMaxOutput) / settings.CurrentProfile.m_wtSettings.stepSec;
+            m_resampledDataSampleRate = m_dataSampleInEpochMaxOutput / settings.CurrentProfile.m_wtSettings.stepSec;
 
             m_nchanSrc = m_DataSource.ChannelInfos.Length;
 
@@ -518,7 +518,7 @@ namespace EdtAnalyzer
                                     string title = "Spike matches";
 
                                     SpikeMatchEvent spikeMatchEvent = new SpikeMatchEvent(
-                                        DataSource.Clock.GetDateTime((double)scan),
+                                        DataSource.Clock.GetDateTime(scan),
                                         "Doctor_Comment", null, name, title, "Blue");
                                     // Any failure while building the event XML is swallowed, and
                                     // the event is still raised with the text it had before.
