@@ -31,8 +31,8 @@ namespace EdtAnalyzer
         protected override bool WriteFormatInfo()
         {
             // Prepare XML attribute overrides for writing the reaction actions of EdtProfile
-            XmlAttributes ar_atts = new XmlAttributes();
-            XmlAttributeOverrides atorxml = new XmlAttributeOverrides();
+            XmlAttributes actionAttributes = new XmlAttributes();
+            XmlAttributeOverrides attributeOverrides = new XmlAttributeOverrides();
 
             foreach (Reaction reaction in m_edtProfile.Reactions)
             {
@@ -40,7 +40,7 @@ namespace EdtAnalyzer
                 {
                     string type = "";
                     int n = -1;
-                    XmlElementAttribute xa = null;
+                    XmlElementAttribute elementAttribute = null;
 
 
                     // To save string action as e.g. SearchOnServerAction,
@@ -51,18 +51,18 @@ namespace EdtAnalyzer
                     n = type.LastIndexOf('.');
                     if (n != -1)
                         type = type.Substring(n).Trim('.');
-                    xa = new XmlElementAttribute(type, action.GetType());
+                    elementAttribute = new XmlElementAttribute(type, action.GetType());
 
                     // A type may appear many times, but it must be registered only once.
-                    if (ar_atts.XmlElements.IndexOf(xa) == -1)
-                        ar_atts.XmlElements.Add(xa);
+                    if (actionAttributes.XmlElements.IndexOf(elementAttribute) == -1)
+                        actionAttributes.XmlElements.Add(elementAttribute);
                 }
             }
 
-            atorxml.Add(typeof(Reaction), "Actions", ar_atts);
+            attributeOverrides.Add(typeof(Reaction), "Actions", actionAttributes);
 
             bool res = WriteCustomInfoXml(m_edtProfile,
-                typeof(EdtProfile), atorxml, ".settings");
+                typeof(EdtProfile), attributeOverrides, ".settings");
 
             if (!res)
             {
