@@ -736,7 +736,7 @@ namespace EdtAnalyzer
 			optionsDialog.ProfileName = edtProfile.m_name;
 			
 			OptionsNode branch, waveNode, bgNode, headmapNode;
-			OptionsNode sNode, seNode, sesNode;
+			OptionsNode sNode, spikeNode, seizureNode;
 			OptionsNode actionNode;
 			SpikeSettings spikeSettings;
 			SeizureSettings seizureSettings;
@@ -788,10 +788,10 @@ namespace EdtAnalyzer
 			{
 				spikeSettings = edtProfile.m_spikes[i];
 				spikeOptions = new SpikeOptions(spikeSettings);
-				seNode = new OptionsNode(spikeOptions);
-				seNode.LabelEdit = true;
-				seNode.MenuType = ContextMenuType.Deleted;
-				sNode.Nodes.Add(seNode);
+				spikeNode = new OptionsNode(spikeOptions);
+				spikeNode.LabelEdit = true;
+				spikeNode.MenuType = ContextMenuType.Deleted;
+				sNode.Nodes.Add(spikeNode);
 			}
 			optionsDialog.AddBranchNode(sNode);
 
@@ -801,10 +801,10 @@ namespace EdtAnalyzer
 			{
 				seizureSettings = edtProfile.m_seizures[i];
 				seizureOptions = new SeizureOptions(seizureSettings);
-				sesNode = new OptionsNode(seizureOptions);
-				sesNode.LabelEdit = true;
-				sesNode.MenuType = ContextMenuType.Deleted;
-				sNode.Nodes.Add(sesNode);
+				seizureNode = new OptionsNode(seizureOptions);
+				seizureNode.LabelEdit = true;
+				seizureNode.MenuType = ContextMenuType.Deleted;
+				sNode.Nodes.Add(seizureNode);
 			}
 			optionsDialog.AddBranchNode(sNode);
 
