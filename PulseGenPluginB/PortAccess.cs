@@ -12,7 +12,7 @@ namespace PulseGenPluginB
 		public static extern void _outp(short address, short data);
 			
 		[ DllImport("inpout32.Dll", EntryPoint = "Inp32")]
-		public static extern short _inp(short adress);
+		public static extern short _inp(short address);
 
 		public PortAccess()
 		{}
